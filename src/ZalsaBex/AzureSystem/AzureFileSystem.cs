@@ -1778,6 +1778,11 @@ namespace ZalsaBex.AzureSystem
                 foreach (IListBlobItem blobItem in enumeration)
                 {
                     string szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                    // The blob that marks the folder itself ("docs/") is not one of its items.
+                    if (szFileName == "" && blobItem is CloudBlockBlob)
+                    {
+                        continue;
+                    }
                     // Check if object is a directory...
                     if (szFileName == "")
                     {
@@ -1834,6 +1839,11 @@ namespace ZalsaBex.AzureSystem
                 foreach (IListBlobItem blobItem in enumeration)
                 {
                     string szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                    // The blob that marks the folder itself ("docs/") is not one of its items.
+                    if (szFileName == "" && blobItem is CloudBlockBlob)
+                    {
+                        continue;
+                    }
                     if (szFileName == "")
                     {
                         // Directory
