@@ -169,6 +169,7 @@ namespace AzureExplorerApp
                 }
                 listFiles.Items.Add(item);
             }
+            listFiles.Sort();
             listFiles.EndUpdate();
         }
 
