@@ -926,7 +926,7 @@ namespace ZalsaBex.AzureSystem
                 }
 
                 // Download a file.
-                szLocalPath_ForStatic = System.IO.Path.GetDirectoryName(szLocalPath) + StringLookup.LoadString("String_Backslash");
+                szLocalPath_ForStatic = System.IO.Path.GetDirectoryName(szLocalPath) + StringLookup.LoadString("String_Backslash") + System.IO.Path.GetRandomFileName();
                 if (false == LibAzure.DownloadBlob(m_CloudBlobDirectory, szCloudPath, szLocalPath_ForStatic))
                 {
                     arrEventLog.Add(new EventInfo(iEventID, 40, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Download_Error"), szCloudPath)));
