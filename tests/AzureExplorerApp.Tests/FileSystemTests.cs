@@ -108,6 +108,39 @@ namespace AzureExplorerApp.Tests
         }
 
         [Fact]
+        public void UploadFiles_AsksTheOverwriteQuestionOnTheThreadThatMadeTheDialog()
+        {
+            string file = LocalFile(TestStorage.NewFolder(), "a.txt", "old");
+            ENUM_OVERWRITEKIND kind = ENUM_OVERWRITEKIND.OVERWRITE;
+            List<EventInfo> log = new List<EventInfo>();
+            fs.UploadFile(file, "", ref kind, ref log);
+            File.WriteAllText(file, "new");
+
+            // This thread answers "overwrite" as soon as the question shows.
+            bool shownHere = false;
+            Timer answer = new Timer { Interval = 100 };
+            answer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is OverwriteDialog && f.Visible);
+                if (dialog == null)
+                    return;
+                answer.Stop();
+                shownHere = !dialog.InvokeRequired;
+                dialog.Invoke(new MethodInvoker(delegate
+                {
+                    ((RadioButton)dialog.Controls["radReplaceAll"]).Checked = true;
+                    ((Button)dialog.Controls["btnUse"]).PerformClick();
+                }));
+            };
+            answer.Start();
+
+            Assert.True(fs.UploadFiles(new List<string> { file }, "", ref kind, ref log));
+            answer.Dispose();
+            Assert.True(shownHere);
+            Assert.Equal("new", BlobText("a.txt"));
+        }
+
+        [Fact]
         public void DownloadFiles_OfAFolderWithSubfolders_Finishes()
         {
             fs.CreateCloudDirectory("docs");

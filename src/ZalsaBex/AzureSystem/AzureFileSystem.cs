@@ -61,6 +61,8 @@ namespace ZalsaBex.AzureSystem
         private int m_iOpenedIconIndex;
         private int m_iClosedIconIndex;
         private OverwriteDialog m_overwriteDlg = new OverwriteDialog();
+        // The thread that made the overwrite dialog, which shows it for the upload and download workers.
+        private SynchronizationContext m_UIContext = SynchronizationContext.Current;
 
         // Type of Enumerations.
         public enum ENUM_PATHKIND
@@ -309,7 +311,7 @@ namespace ZalsaBex.AzureSystem
                         // Show the overwrite dialog and receive the selection result.
                         m_overwriteDlg._myFileName = System.IO.Path.GetFileName(szLocalPath);
                         m_overwriteDlg._myUpload = true;
-                        m_overwriteDlg.ShowDialog();
+                        m_UIContext.Send(delegate { m_overwriteDlg.ShowDialog(); }, null);
                         eKind = m_overwriteDlg._myOverwriteKind;
                     }
 
@@ -514,7 +516,7 @@ namespace ZalsaBex.AzureSystem
                             // Show the overwrite dialog and receive the selection result.
                             m_overwriteDlg._myFileName = System.IO.Path.GetFileName(filename);
                             m_overwriteDlg._myUpload = true;
-                            m_overwriteDlg.ShowDialog();
+                            m_UIContext.Send(delegate { m_overwriteDlg.ShowDialog(); }, null);
                             eKind = m_overwriteDlg._myOverwriteKind;
                         }
 
@@ -852,7 +854,7 @@ namespace ZalsaBex.AzureSystem
                         // Show the overwrite dialog and receive the selection result.
                         m_overwriteDlg._myFileName = System.IO.Path.GetFileName(szLocalPath);
                         m_overwriteDlg._myUpload = false;
-                        m_overwriteDlg.ShowDialog();
+                        m_UIContext.Send(delegate { m_overwriteDlg.ShowDialog(); }, null);
                         eKind = m_overwriteDlg._myOverwriteKind;
                     }
 
