@@ -2,7 +2,8 @@
 // A table is an XML file under the account's tables/, one element per entity holding its public
 // read/write properties in declaration order; dates are kept as UTC. An entity is known by its
 // PartitionKey and RowKey: inserting one that the table holds already fails, as does deleting one
-// that it does not hold.
+// that it does not hold. A context also refuses to insert an entity whose keys it tracks already
+// under another object, such as one that it inserted or read before.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,6 +127,9 @@ namespace Microsoft.WindowsAzure.StorageClient
                 {
                     if (stored != null)
                         throw new StorageClientException(StorageErrorCode.ResourceAlreadyExists, "The entity already exists.");
+                    if (tracked.Keys.OfType<TableServiceEntity>().Any(other => other != entity && tracked[other] == tracked[entity]
+                            && other.PartitionKey == entity.PartitionKey && other.RowKey == entity.RowKey))
+                        throw new InvalidOperationException("The context is already tracking a different entity with the same key.");
                     document.Root.Add(Write(entity));
                 }
                 else

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using App.CloudStorage;
 using Microsoft.WindowsAzure;
+using Microsoft.WindowsAzure.StorageClient;
 using Xunit;
 using ZalsaBex.AzureSystem;
 
@@ -101,8 +102,12 @@ namespace AzureExplorerApp.Tests
             Assert.True(fs.UploadFile(file, "", ref kind, ref log));
             Assert.Equal("old", BlobText("a.txt"));
 
+            // Another copy of the program removed the file's record meanwhile: it is written anew.
+            TableServiceContext other = CloudStorageAccount.Parse(TestStorage.ConnectionString).CreateCloudTableClient().GetDataServiceContext();
+            other.DeleteObject(other.CreateQuery<ZalsaBex.AzureSystem.FileInfo>(container).ToList().Single(f => f.CloudPath == "a.txt"));
+            other.SaveChanges();
             kind = ENUM_OVERWRITEKIND.OVERWRITEALL;
-            fs.UploadFile(file, "", ref kind, ref log);
+            Assert.True(fs.UploadFile(file, "", ref kind, ref log));
             Assert.Equal("new", BlobText("a.txt"));
             Assert.Equal(ENUM_OVERWRITEKIND.OVERWRITEALL, kind);
         }

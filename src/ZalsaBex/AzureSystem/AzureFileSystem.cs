@@ -2223,10 +2223,11 @@ namespace ZalsaBex.AzureSystem
                 }
 
                 // Insert a new data.
-                m_CloudDataServiceContext.AddObject(m_szRelPath_Root, myFileInfo);
+                TableServiceContext context = tableStorage.GetDataServiceContext();
+                context.AddObject(m_szRelPath_Root, myFileInfo);
 
                 // Not use async and save changes.
-                m_CloudDataServiceContext.SaveChanges();
+                context.SaveChanges();
 
                 return true;
             }
