@@ -226,7 +226,7 @@ namespace App.CloudStorage
         {
             if (e.Error != null)
             {
-                MessageBox.Show(this, "Error", "Lỗi " + e.Error.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, "Lỗi " + e.Error.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 vError = e.Error;
                 this.DialogResult = DialogResult.Abort;
             }

@@ -214,6 +214,7 @@ namespace ZalsaBex.AzureSystem
         {
             ENUM_OVERWRITEKIND eOverwriteKind = ENUM_OVERWRITEKIND.OVERWRITE;
             string szTemp = System.IO.Path.GetTempFileName();
+            File.Delete(szTemp);
             szTemp = Path.ChangeExtension(szTemp, Path.GetExtension(szCloudPath));
             List<EventInfo> arrEventLog = new List<EventInfo>();
 
@@ -339,7 +340,7 @@ namespace ZalsaBex.AzureSystem
                                 // If local file is not newer than cloud file, skip it.
                                 DateTime localTime = File.GetLastWriteTime(szLocalPath);
                                 FileInfo cloudFile = CloudFileExists(szBlobAddress);
-                                if (localTime <= cloudFile.LastWriteTime)
+                                if (null != cloudFile && localTime <= cloudFile.LastWriteTime)
                                 {
                                     return true;
                                 }
@@ -357,7 +358,7 @@ namespace ZalsaBex.AzureSystem
                                 // If local file is not newer than cloud file, skip it.
                                 DateTime localTime = File.GetLastWriteTime(szLocalPath);
                                 FileInfo cloudFile = CloudFileExists(szBlobAddress);
-                                if (localTime <= cloudFile.LastWriteTime)
+                                if (null != cloudFile && localTime <= cloudFile.LastWriteTime)
                                 {
                                     return true;
                                 }
@@ -544,7 +545,7 @@ namespace ZalsaBex.AzureSystem
                                     // If local file is not newer than cloud file, skip it.
                                     DateTime localTime = File.GetLastWriteTime(filename);
                                     FileInfo cloudFile = CloudFileExists(szBlobAddress);
-                                    if (localTime <= cloudFile.LastWriteTime)
+                                    if (null != cloudFile && localTime <= cloudFile.LastWriteTime)
                                     {
                                         continue;
                                     }
@@ -563,7 +564,7 @@ namespace ZalsaBex.AzureSystem
                                     // If local file is not newer than cloud file, skip it.
                                     DateTime localTime = File.GetLastWriteTime(filename);
                                     FileInfo cloudFile = CloudFileExists(szBlobAddress);
-                                    if (localTime <= cloudFile.LastWriteTime)
+                                    if (null != cloudFile && localTime <= cloudFile.LastWriteTime)
                                     {
                                         continue;
                                     }
@@ -1011,7 +1012,10 @@ namespace ZalsaBex.AzureSystem
                     // Analysis the numbering and activate callback to notify progress state.
                     m_iSumFileConut++;
                     FileInfo fileInfoEnum = CloudFileExists(filename);
-                    m_lSumFileSize += fileInfoEnum.FileSize;
+                    if (null != fileInfoEnum)
+                    {
+                        m_lSumFileSize += fileInfoEnum.FileSize;
+                    }
 
                     // If there is a backgroundWorker and cancel is pending, stop.
                     if (null != m_BackgroundWorker)
@@ -1802,7 +1806,10 @@ namespace ZalsaBex.AzureSystem
                         // Provide a filename and its size.
                         filenames.Add(szAddress);
                         FileInfo fileInfo = CloudFileExists(szAddress);
-                        iTotalSize = iTotalSize + fileInfo.FileSize;
+                        if (null != fileInfo)
+                        {
+                            iTotalSize = iTotalSize + fileInfo.FileSize;
+                        }
                     }
                 }
                 return iTotalSize;

@@ -29,6 +29,7 @@ namespace ZalsaBex.MELLATRA10
                             break;
                         default: break;
                     }
+                    aCompEntry.Dispose();
                 }
             }
             catch
@@ -36,6 +37,7 @@ namespace ZalsaBex.MELLATRA10
             }
             finally
             {
+                aADEntry.Dispose();
                 aADEntry = null;
             }
 
@@ -60,10 +62,15 @@ namespace ZalsaBex.MELLATRA10
                             break;
                         default: break;
                     }
+                    child.Dispose();
                 }
             }
             catch
             {
+            }
+            finally
+            {
+                localMachine.Dispose();
             }
 
             return MyNames;

@@ -23,11 +23,19 @@ namespace ZalsaBex.MELLATRA10 {
             System.IO.StreamReader myReader = new System.IO.StreamReader(myStream, myDecode);
             System.Xml.XmlDocument myDataInfo = new System.Xml.XmlDocument();
             myDataInfo.XmlResolver = null;
-            myDataInfo.Load(myReader);
+            try {
+                myDataInfo.Load(myReader);
+            }
+            catch (System.Exception) {
+                return "";
+            }
+            finally {
+                myReader.Close();
+                myStream.Close();
+                netReader.Dispose();
+            }
             System.Xml.XmlElement myRoot = myDataInfo.DocumentElement;
             myVersion = myRoot.GetAttribute("version");
-            myReader.Close();
-            myStream.Close();
             return myVersion;
         }
         
