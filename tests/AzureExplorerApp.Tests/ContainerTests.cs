@@ -4,7 +4,7 @@ using ZalsaBex.AzureSystem;
 
 namespace AzureExplorerApp.Tests
 {
-    /// <summary>J3 to J5: the settings dialog's container check, list and delete.</summary>
+    /// <summary>The settings dialog's container check, list and delete.</summary>
     public class ContainerTests
     {
         private readonly AzureFileSystem account = new AzureFileSystem(TestStorage.ConnectionString);

@@ -10,7 +10,7 @@ using ZalsaBex.AzureSystem;
 
 namespace AzureExplorerApp.Tests
 {
-    /// <summary>J7, J9 to J11, J13 and J14: the commands of the main window on a container.</summary>
+    /// <summary>The commands of the main window on a container.</summary>
     public class FileSystemTests
     {
         private readonly string container = TestStorage.NewContainerName();

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace AzureExplorerApp.Tests
 {
-    /// <summary>J8: the list's column sort, with StrCmpLogicalW from the native stand-in.</summary>
+    /// <summary>The list's column sort, with StrCmpLogicalW from the native stand-in.</summary>
     public class ListViewSorterTests
     {
         private static ListViewItem Row(string name, int image)

@@ -6,7 +6,7 @@ using ZalsaBex.AzureSystem;
 
 namespace AzureExplorerApp.Tests
 {
-    /// <summary>J6 to J8 through the main window, as Program.Main creates it.</summary>
+    /// <summary>Connect, the folder tree and the list through the main window, as Program.Main creates it.</summary>
     public class MainWindowTests
     {
         private static T Find<T>(Form form, string name) where T : Control

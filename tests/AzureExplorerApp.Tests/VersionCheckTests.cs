@@ -10,7 +10,7 @@ using ZalsaBex.MELLATRA10;
 
 namespace AzureExplorerApp.Tests
 {
-    /// <summary>J1 and J2: the version check of Program.Main against a document served here.</summary>
+    /// <summary>The version check of Program.Main against a document served here.</summary>
     public class VersionCheckTests
     {
         private static int ThisVersion()
