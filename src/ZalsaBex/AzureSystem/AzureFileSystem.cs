@@ -269,13 +269,13 @@ namespace ZalsaBex.AzureSystem
             string szFastCloudPath = LibAzure.DeleteFastLastSlash(szCloudPath);
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Upload_File_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+                WriteEvent(StringLookup.LoadString("String_Log_Upload_File_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
                 // If local path is not existent, return false.
                 if (false == File.Exists(szLocalPath))
                 {
-                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Local_Not_Exist"), EventLogEntryType.Warning, iEventID, 20);
-                    arrEventLog.Add(new EventInfo(iEventID, 20, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Local_Not_Exist"), szLocalPath)));
+                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Local_Not_Exist"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_EXISTS);
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_EXISTS, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Local_Not_Exist"), szLocalPath)));
                     return false;
                 }
 
@@ -283,8 +283,8 @@ namespace ZalsaBex.AzureSystem
                 System.IO.FileInfo fileInfo = new System.IO.FileInfo(szLocalPath);
                 if (fileInfo.Length > m_lFileSizeLimition)
                 {
-                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Size_Limitation"), EventLogEntryType.Warning, iEventID, 30);
-                    arrEventLog.Add(new EventInfo(iEventID, 30, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Size_Limitation"), szLocalPath)));
+                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Size_Limitation"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_MAXSIZE);
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_MAXSIZE, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Size_Limitation"), szLocalPath)));
                     return false;
                 }
 
@@ -384,8 +384,8 @@ namespace ZalsaBex.AzureSystem
                 // Upload a file.
                 if (false == LibAzure.UploadBlob(m_CloudBlobDirectory, szLocalPath, szFastCloudPath))
                 {
-                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, 40);
-                    arrEventLog.Add(new EventInfo(iEventID, 40, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), szLocalPath)));
+                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_BLOB);
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_BLOB, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), szLocalPath)));
                     return false;
                 }
 
@@ -395,18 +395,18 @@ namespace ZalsaBex.AzureSystem
                 // Upload the file information to the database.
                 if (false == AddData(m_CloudTableClient, fileInfoDB))
                 {
-                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), EventLogEntryType.Error, iEventID, 50);
-                    arrEventLog.Add(new EventInfo(iEventID, 50, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), szLocalPath)));
+                    WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_TABLE);
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_TABLE, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), szLocalPath)));
                     return false;
                 }
 
-                WriteEvent(StringLookup.LoadString("String_Log_File_Upload_Complete"), EventLogEntryType.Information, iEventID, 10);
+                WriteEvent(StringLookup.LoadString("String_Log_File_Upload_Complete"), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_UPLOADFILE_OK);
                 return true;
             }
             catch (Exception ex)
             {
-                WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, 999);
-                arrEventLog.Add(new EventInfo(iEventID, 999, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), szLocalPath)));
+                WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG);
+                arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), szLocalPath)));
                 throw new AzureFileSystem.FileSystemException(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message);
             }
         }
@@ -420,21 +420,21 @@ namespace ZalsaBex.AzureSystem
             string szFastCloudPath = LibAzure.DeleteFastLastSlash(szCloudPath);
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Upload_Folder_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+                WriteEvent(StringLookup.LoadString("String_Log_Upload_Folder_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
                 // If local path is not existent, return false.
                 if (false == Directory.Exists(szLocalPath))
                 {
-                    WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Local_Not_Exist"), EventLogEntryType.Warning, iEventID, 20);
-                    arrEventLog.Add(new EventInfo(iEventID, 20, szLocalPath, string.Format(StringLookup.LoadString("String_Log_Folder_Local_Not_Exist"), szLocalPath)));
+                    WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Local_Not_Exist"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_EXISTS);
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_EXISTS, szLocalPath, string.Format(StringLookup.LoadString("String_Log_Folder_Local_Not_Exist"), szLocalPath)));
                     return false;
                 }
 
                 // Create a folder.
                 if (false == CreateCloudDirectory(szCloudPath))
                 {
-                    WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Cloud_Exist"), EventLogEntryType.Warning, iEventID, 25);
-                    arrEventLog.Add(new EventInfo(iEventID, 25, szCloudPath, string.Format(StringLookup.LoadString("String_Log_Folder_Cloud_Exist"), szCloudPath)));
+                    WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Cloud_Exist"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_CLOUDDIR);
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_CLOUDDIR, szCloudPath, string.Format(StringLookup.LoadString("String_Log_Folder_Cloud_Exist"), szCloudPath)));
                     return false;
                 }
 
@@ -488,8 +488,8 @@ namespace ZalsaBex.AzureSystem
                     System.IO.FileInfo fileInfoEnum = new System.IO.FileInfo(filename);
                     if (fileInfoEnum.Length > m_lFileSizeLimition)
                     {
-                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Size_Limitation"), EventLogEntryType.Warning, iEventID, 30);
-                        arrEventLog.Add(new EventInfo(iEventID, 30, filename, string.Format(StringLookup.LoadString("String_Log_File_Size_Limitation"), filename)));
+                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Size_Limitation"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_MAXSIZE);
+                        arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_MAXSIZE, filename, string.Format(StringLookup.LoadString("String_Log_File_Size_Limitation"), filename)));
                         continue;
                     }
 
@@ -590,8 +590,8 @@ namespace ZalsaBex.AzureSystem
                     // Upload a file.
                     if (false == LibAzure.UploadBlob(m_CloudBlobDirectory, filename, szFastCloudPath))
                     {
-                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, 40);
-                        arrEventLog.Add(new EventInfo(iEventID, 40, filename, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), filename)));
+                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_BLOB);
+                        arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_BLOB, filename, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), filename)));
                         continue;
                     }
 
@@ -601,8 +601,8 @@ namespace ZalsaBex.AzureSystem
                     // Upload the file information to the database.
                     if (false == AddData(m_CloudTableClient, fileInfoDB))
                     {
-                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), EventLogEntryType.Error, iEventID, 50);
-                        arrEventLog.Add(new EventInfo(iEventID, 50, filename, string.Format(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), filename)));
+                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_TABLE);
+                        arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_TABLE, filename, string.Format(StringLookup.LoadString("String_Log_File_Upload_DB_Error"), filename)));
                     }
                 }
 
@@ -627,13 +627,13 @@ namespace ZalsaBex.AzureSystem
                     UploadFolder(dirnameFullLocalPath, dirnameFullCloudPath, ref eOverwriteKind, ref arrEventLog);
                 }
 
-                WriteEvent(StringLookup.LoadString("String_Log_Folder_Upload_Complete"), EventLogEntryType.Information, iEventID, 10);
+                WriteEvent(StringLookup.LoadString("String_Log_Folder_Upload_Complete"), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_OK);
                 return true;
             }
             catch (Exception ex)
             {
-                WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Upload_Error"), EventLogEntryType.Error, iEventID, 999);
-                arrEventLog.Add(new EventInfo(iEventID, 999, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), szLocalPath)));
+                WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Upload_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG);
+                arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), szLocalPath)));
                 throw new AzureFileSystem.FileSystemException(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message);
             }
         }
@@ -650,7 +650,7 @@ namespace ZalsaBex.AzureSystem
             bool fSucceed = true;
 
             int iEventID = 1050;
-            WriteEvent(StringLookup.LoadString("String_Log_Upload_Files_Function_Call") + szLocalPath.Count.ToString() + StringLookup.LoadString("-") + szCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+            WriteEvent(StringLookup.LoadString("String_Log_Upload_Files_Function_Call") + szLocalPath.Count.ToString() + StringLookup.LoadString("-") + szCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
             try
             {
@@ -671,8 +671,8 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception ex)
             {
-                WriteErrorEvent(StringLookup.LoadString("String_Log_Uploading_Error"), EventLogEntryType.Error, iEventID, 999);
-                arrEventLog.Add(new EventInfo(iEventID, 999, StringLookup.LoadString("String_Unknown"), StringLookup.LoadString("String_Unknown")));
+                WriteErrorEvent(StringLookup.LoadString("String_Log_Uploading_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFILES_NG);
+                arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILES_NG, StringLookup.LoadString("String_Unknown"), StringLookup.LoadString("String_Unknown")));
                 throw new AzureFileSystem.FileSystemException(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message);
             }
         }
@@ -719,7 +719,7 @@ namespace ZalsaBex.AzureSystem
 
                     case ENUM_PATHKIND.NONE:
                         // unknown
-                        m_arrEventLog.Add(new EventInfo(iEventID, 10, strClaudPath, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), strClaudPath)));
+                        m_arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILES_NG_EXISTS, strClaudPath, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), strClaudPath)));
                         break;
                 }
             }
@@ -830,17 +830,17 @@ namespace ZalsaBex.AzureSystem
             int iEventID = 2000; // EVT 2000  ~ 2999
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Download_File_Function_Call") + szCloudPath + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+                WriteEvent(StringLookup.LoadString("String_Log_Download_File_Function_Call") + szCloudPath + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
                 // If specified file does not exist, return false.
                 if (false == LibAzure.BlobExists(m_CloudBlobDirectory, szCloudPath))
                 {
-                    arrEventLog.Add(new EventInfo(iEventID, 20, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Cloud_Not_Exist"), szCloudPath)));
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_NG_BLOBEXISTS, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Cloud_Not_Exist"), szCloudPath)));
                     return false;
                 }
                 FileInfo file = CloudFileExists(szCloudPath);
                 if (null == file)
                 {
-                    arrEventLog.Add(new EventInfo(iEventID, 30, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Cloud_Tablename"), szCloudPath)));
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_NG_TABLEEXISTS, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Cloud_Tablename"), szCloudPath)));
                     return false;    // database is not exist.
                 }
 
@@ -932,7 +932,7 @@ namespace ZalsaBex.AzureSystem
                 szLocalPath_ForStatic = System.IO.Path.GetDirectoryName(szLocalPath) + StringLookup.LoadString("String_Backslash") + System.IO.Path.GetRandomFileName();
                 if (false == LibAzure.DownloadBlob(m_CloudBlobDirectory, szCloudPath, szLocalPath_ForStatic))
                 {
-                    arrEventLog.Add(new EventInfo(iEventID, 40, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Download_Error"), szCloudPath)));
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_NG_TEMP, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Download_Error"), szCloudPath)));
                     return false;
                 }
 
@@ -962,14 +962,14 @@ namespace ZalsaBex.AzureSystem
                     szCloudPath,
                     szLocalPath
                     )
-                    , EventLogEntryType.Information, iEventID, 10);
+                    , EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_OK);
 
                 return true;
             }
             catch (Exception ex)
             {
-                WriteErrorEvent(StringLookup.LoadString("String_Log_Downloading_Error"), EventLogEntryType.Error, iEventID, 999);
-                arrEventLog.Add(new EventInfo(iEventID, 999, szCloudPath, StringLookup.LoadString("String_Unknown")));
+                WriteErrorEvent(StringLookup.LoadString("String_Log_Downloading_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_NG);
+                arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_NG, szCloudPath, StringLookup.LoadString("String_Unknown")));
                 throw new AzureFileSystem.FileSystemException(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message);
             }
         }
@@ -984,13 +984,13 @@ namespace ZalsaBex.AzureSystem
             string fastLocalPath = LibAzure.DeleteFastLastSlash(szLocalPath) + StringLookup.LoadString("]");
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Download_Folder_Function_Call") + szCloudPath + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+                WriteEvent(StringLookup.LoadString("String_Log_Download_Folder_Function_Call") + szCloudPath + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
                 // If specified folder is not exist, return false.
                 if (false == CloudDirectoryExists(szCloudPath))
                 {
-                    WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Cloud_Not_Exist"), EventLogEntryType.Warning, iEventID, 20);
-                    arrEventLog.Add(new EventInfo(iEventID, 20, szCloudPath, string.Format(StringLookup.LoadString("String_Log_Folder_Cloud_Not_Exist"), szCloudPath)));
+                    WriteErrorEvent(StringLookup.LoadString("String_Log_Folder_Cloud_Not_Exist"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_DOWNLOADFOLDER_NG_EXISTS);
+                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFOLDER_NG_EXISTS, szCloudPath, string.Format(StringLookup.LoadString("String_Log_Folder_Cloud_Not_Exist"), szCloudPath)));
                     return false;
                 }
 
@@ -1073,17 +1073,17 @@ namespace ZalsaBex.AzureSystem
                     // instead logger will take place of notifying the error.
                     if (false == DownloadFile(filename, localPathFile, ref eOverwriteKind, ref arrEventLog))
                     {
-                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Download_Error"), EventLogEntryType.Error, iEventID, 30);
+                        WriteErrorEvent(StringLookup.LoadString("String_Log_File_Download_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_DOWNLOADFOLDER_NG_BLOB);
                     }
                 }
 
-                WriteEvent(StringLookup.LoadString("String_Log_Folder_Download_Complete"), EventLogEntryType.Information, iEventID, 10);
+                WriteEvent(StringLookup.LoadString("String_Log_Folder_Download_Complete"), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DOWNLOADFOLDER_OK);
                 return true;
             }
             catch (Exception ex)
             {
-                WriteErrorEvent(StringLookup.LoadString("String_Log_Downloading_Error"), EventLogEntryType.Error, iEventID, 999);
-                arrEventLog.Add(new EventInfo(iEventID, 999, szCloudPath, StringLookup.LoadString("String_Unknown")));
+                WriteErrorEvent(StringLookup.LoadString("String_Log_Downloading_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_DOWNLOADFOLDER_NG);
+                arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFOLDER_NG, szCloudPath, StringLookup.LoadString("String_Unknown")));
                 throw new AzureFileSystem.FileSystemException(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message);
             }
         }
@@ -1100,7 +1100,7 @@ namespace ZalsaBex.AzureSystem
             bool fSucceed = true;
 
             int iEventID = 2050;
-            WriteEvent(StringLookup.LoadString("String_Log_Download_Files_Function_Call") + szCloudPath.Count.ToString() + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+            WriteEvent(StringLookup.LoadString("String_Log_Download_Files_Function_Call") + szCloudPath.Count.ToString() + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
             try
             {
@@ -1121,8 +1121,8 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception ex)
             {
-                WriteErrorEvent(StringLookup.LoadString("String_Log_Downloading_Error"), EventLogEntryType.Error, iEventID, 999);
-                arrEventLog.Add(new EventInfo(iEventID, 999, StringLookup.LoadString("String_Unknown"), StringLookup.LoadString("String_Unknown")));
+                WriteErrorEvent(StringLookup.LoadString("String_Log_Downloading_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_DOWNLOADFILES_NG);
+                arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILES_NG, StringLookup.LoadString("String_Unknown"), StringLookup.LoadString("String_Unknown")));
                 throw new AzureFileSystem.FileSystemException(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message);
             }
         }
@@ -1246,7 +1246,7 @@ namespace ZalsaBex.AzureSystem
 
                     case ENUM_PATHKIND.NONE:
                         // unknown
-                        m_arrEventLog.Add(new EventInfo(iEventID, 10, szCloudPath, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), szCloudPath)));
+                        m_arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILES_NG_EXISTS, szCloudPath, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), szCloudPath)));
                         break;
                 }
             }
@@ -1273,25 +1273,25 @@ namespace ZalsaBex.AzureSystem
             int iEventID = 3000;
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Delete_File_Function_Call") + szCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+                WriteEvent(StringLookup.LoadString("String_Log_Delete_File_Function_Call") + szCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
                 if (true == DeleteTable(m_CloudTableClient, szCloudPath))
                 {
                     // The table data deleted.
                     LibAzure.DeleteBlobIfExists(m_CloudBlobDirectory, szCloudPath);
 
-                    WriteEvent(string.Format(StringLookup.LoadString("String_Log_File_Delete_OK"), szCloudPath), EventLogEntryType.Information, iEventID, 10);
+                    WriteEvent(string.Format(StringLookup.LoadString("String_Log_File_Delete_OK"), szCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETE_OK);
                     return true;
                 }
                 else
                 {
-                    WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_File_Delete_Error"), szCloudPath), EventLogEntryType.Error, iEventID, 20);
+                    WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_File_Delete_Error"), szCloudPath), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_DELETE_NG_TABLE);
                     return false; // error
                 }
 
             }
             catch (Exception)
             {
-                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_File_Delete_Error"), szCloudPath), EventLogEntryType.Error, iEventID, 999);
+                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_File_Delete_Error"), szCloudPath), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_DELETE_NG);
                 return false; // error
             }
         }
@@ -1305,7 +1305,7 @@ namespace ZalsaBex.AzureSystem
             string szFastCloudPath = LibAzure.DeleteFastLastSlash(szCloudPath);
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Delete_Folder_Function_Call") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, 0);
+                WriteEvent(StringLookup.LoadString("String_Log_Delete_Folder_Function_Call") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
                 if ("" != szFastCloudPath)
                 {
                     // Deletes a specified folder..
@@ -1332,12 +1332,12 @@ namespace ZalsaBex.AzureSystem
                     DeleteAll();
                 }
 
-                WriteEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_OK"), szFastCloudPath), EventLogEntryType.Information, iEventID, 10);
+                WriteEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_OK"), szFastCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEDIR_OK);
                 return true; // ok
             }
             catch (Exception)
             {
-                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_Error"), szFastCloudPath), EventLogEntryType.Information, iEventID, 999);
+                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_Error"), szFastCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEDIR_NG);
                 return false; // error
             }
         }
@@ -1350,7 +1350,7 @@ namespace ZalsaBex.AzureSystem
             int iEventID = 3030;
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Delete_All_Function_Call"), EventLogEntryType.Information, iEventID, 0);
+                WriteEvent(StringLookup.LoadString("String_Log_Delete_All_Function_Call"), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
                 TableServiceContext context = m_CloudTableClient.GetDataServiceContext();
                 var files = from f in context.CreateQuery<FileInfo>(m_szRelPath_Root)
@@ -1362,12 +1362,12 @@ namespace ZalsaBex.AzureSystem
                     LibAzure.DeleteBlobIfExists(m_CloudBlobDirectory, file.CloudPath);
                 }
                 context.SaveChanges();
-                WriteEvent(StringLookup.LoadString("String_Log_Folder_Delete_OK"), EventLogEntryType.Information, iEventID, 10);
+                WriteEvent(StringLookup.LoadString("String_Log_Folder_Delete_OK"), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEALL_OK);
                 return true; // ok
             }
             catch (Exception)
             {
-                WriteErrorEvent(StringLookup.LoadString("ゴㇳ㊿㏑䨝㕸坽㟓㣯㦭㩿奚驫㵥圼橛⁜ⅴ≞⍗\uEB0F媍伓❈湹氝\uE508"), EventLogEntryType.Information, iEventID, 999);
+                WriteErrorEvent(StringLookup.LoadString("ゴㇳ㊿㏑䨝㕸坽㟓㣯㦭㩿奚驫㵥圼橛⁜ⅴ≞⍗\uEB0F媍伓❈湹氝\uE508"), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEALL_NG);
                 return false; // error
             }
         }
@@ -1498,16 +1498,16 @@ namespace ZalsaBex.AzureSystem
 
                 if (false == AddData(m_CloudTableClient, fileInfoDB))
                 {
-                    WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Directory_Create_Error"), szCloudPath), EventLogEntryType.Error, iEventID, 20);
+                    WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Directory_Create_Error"), szCloudPath), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_CREATEDIR_NG_TABLE);
                     return false;
                 }
 
-                WriteEvent(string.Format(StringLookup.LoadString("String_Log_Directory_Create_OK"), szCloudPath), EventLogEntryType.Information, iEventID, 10);
+                WriteEvent(string.Format(StringLookup.LoadString("String_Log_Directory_Create_OK"), szCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_CREATEDIR_OK);
                 return true;
             }
             catch (Exception)
             {
-                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Directory_Create_Error"), szCloudPath), EventLogEntryType.Error, iEventID, 999);
+                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Directory_Create_Error"), szCloudPath), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_CREATEDIR_NG);
                 return false; // error
             }
         }
@@ -1716,7 +1716,7 @@ namespace ZalsaBex.AzureSystem
                                 }
                                 else
                                 {
-                                    arrEventLog.Add(new EventInfo(iEventID, 10, szCloudPathList, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), szCloudPathList)));
+                                    arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_GETFILELISTINFO_NG_EXISTS, szCloudPathList, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), szCloudPathList)));
                                 }
                                 break;
 
@@ -1733,7 +1733,7 @@ namespace ZalsaBex.AzureSystem
                                 break;
 
                             case ENUM_PATHKIND.NONE:
-                                arrEventLog.Add(new EventInfo(iEventID, 10, szCloudPathList, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), szCloudPathList)));
+                                arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_GETFILELISTINFO_NG_EXISTS, szCloudPathList, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), szCloudPathList)));
                                 break;
                         }
                     }
@@ -2042,7 +2042,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception ex)
             {
-                WriteErrorEvent(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message + StringLookup.LoadString("String_Bracket"), EventLogEntryType.Error, iEventID, 32767);
+                WriteErrorEvent(StringLookup.LoadString("String_Log_Exception_Reason") + ex.Message + StringLookup.LoadString("String_Bracket"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_END);
                 return ENUM_PATHKIND.NONE;
             }
         }
