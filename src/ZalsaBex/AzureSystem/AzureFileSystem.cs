@@ -37,7 +37,7 @@ namespace ZalsaBex.AzureSystem
         private const string CONST_FOLDER_KEY = "<DUMMY>";
         private const string CONST_EVT_SOURCE = "AzureFileSystem";
 
-        private long m_lFileSizeLimition;
+        private long m_lFileSizeLimitation;
         private string m_szAzurePath_Root;
         private string m_szRelPath_Root;
         private CloudStorageAccount m_StorageAccount;
@@ -52,7 +52,7 @@ namespace ZalsaBex.AzureSystem
         private ENUM_OVERWRITEKIND _myOverwriteKind;
         private List<EventInfo> m_arrEventLog;
         private DoWorkEventArgs m_WorkerEventArg;
-        private int m_iSumFileConut;
+        private int m_iSumFileCount;
         private long m_lSumFileSize;
         private int m_iFileCount;
         private long m_lTotalFileSize;
@@ -87,7 +87,7 @@ namespace ZalsaBex.AzureSystem
                 m_szAzurePath_Root = szRootPath;
 
                 // Size limitation
-                m_lFileSizeLimition = lTotalsize;
+                m_lFileSizeLimitation = lTotalsize;
 
                 // Parse a storage account connection string.
                 m_StorageAccount = CloudStorageAccount.Parse(szConnectString);
@@ -281,7 +281,7 @@ namespace ZalsaBex.AzureSystem
 
                 // Size limitation
                 System.IO.FileInfo fileInfo = new System.IO.FileInfo(szLocalPath);
-                if (fileInfo.Length > m_lFileSizeLimition)
+                if (fileInfo.Length > m_lFileSizeLimitation)
                 {
                     WriteErrorEvent(StringLookup.LoadString("String_Log_File_Size_Limitation"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_MAXSIZE);
                     arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_MAXSIZE, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Size_Limitation"), szLocalPath)));
@@ -443,7 +443,7 @@ namespace ZalsaBex.AzureSystem
                 foreach (string filename in files)
                 {
                     // Analysis des folders.
-                    m_iSumFileConut++;
+                    m_iSumFileCount++;
                     System.IO.FileInfo fileInfo = new System.IO.FileInfo(filename);
                     m_lSumFileSize += fileInfo.Length;
 
@@ -460,7 +460,7 @@ namespace ZalsaBex.AzureSystem
                         int iProgress;
                         if (0 != m_iFileCount)
                         {
-                            iProgress = (m_iSumFileConut * 100) / m_iFileCount;
+                            iProgress = (m_iSumFileCount * 100) / m_iFileCount;
                         }
                         else
                         {
@@ -481,12 +481,12 @@ namespace ZalsaBex.AzureSystem
                         }
 
                         double kbps = dl_speed;
-                        m_BackgroundWorker.ReportProgress(iProgress, string.Format(StringLookup.LoadString("String_Status_Upload"), (m_iFileCount - m_iSumFileConut).ToString(), ((m_lTotalFileSize - m_lSumFileSize) / 1024).ToString(StringLookup.LoadString("&ĨȠ̡б")), (kbps / 1024).ToString("#,##0.00")));
+                        m_BackgroundWorker.ReportProgress(iProgress, string.Format(StringLookup.LoadString("String_Status_Upload"), (m_iFileCount - m_iSumFileCount).ToString(), ((m_lTotalFileSize - m_lSumFileSize) / 1024).ToString(StringLookup.LoadString("&ĨȠ̡б")), (kbps / 1024).ToString("#,##0.00")));
                     }
 
                     // Confirm if filesize is less than the maximum availability.
                     System.IO.FileInfo fileInfoEnum = new System.IO.FileInfo(filename);
-                    if (fileInfoEnum.Length > m_lFileSizeLimition)
+                    if (fileInfoEnum.Length > m_lFileSizeLimitation)
                     {
                         WriteErrorEvent(StringLookup.LoadString("String_Log_File_Size_Limitation"), EventLogEntryType.Warning, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_MAXSIZE);
                         arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_MAXSIZE, filename, string.Format(StringLookup.LoadString("String_Log_File_Size_Limitation"), filename)));
@@ -697,18 +697,18 @@ namespace ZalsaBex.AzureSystem
             m_iFileCount = 0;
             m_lTotalFileSize = 0;
 
-            foreach (string strClaudPath in m_szLocalPath)
+            foreach (string strLocalPath in m_szLocalPath)
             {
-                switch (GetLocalPathKind(strClaudPath))
+                switch (GetLocalPathKind(strLocalPath))
                 {
                     case ENUM_PATHKIND.FILE:
                         m_iFileCount++;
-                        System.IO.FileInfo fileInfo = new System.IO.FileInfo(strClaudPath);
+                        System.IO.FileInfo fileInfo = new System.IO.FileInfo(strLocalPath);
                         m_lTotalFileSize += fileInfo.Length;
                         break;
 
                     case ENUM_PATHKIND.FOLDER:
-                        string[] files = Directory.GetFiles(strClaudPath, StringLookup.LoadString("+"), SearchOption.AllDirectories);
+                        string[] files = Directory.GetFiles(strLocalPath, StringLookup.LoadString("+"), SearchOption.AllDirectories);
                         m_iFileCount += files.Count();
                         foreach (string filename in files)
                         {
@@ -719,7 +719,7 @@ namespace ZalsaBex.AzureSystem
 
                     case ENUM_PATHKIND.NONE:
                         // unknown
-                        m_arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILES_NG_EXISTS, strClaudPath, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), strClaudPath)));
+                        m_arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILES_NG_EXISTS, strLocalPath, string.Format(StringLookup.LoadString("String_Log_EET_Unnown"), strLocalPath)));
                         break;
                 }
             }
@@ -727,7 +727,7 @@ namespace ZalsaBex.AzureSystem
 
             // Status variable initialize.
             // Uploading confirmed file count.
-            m_iSumFileConut = 0;
+            m_iSumFileCount = 0;
             // Total confirmed upload file size.
             m_lSumFileSize = 0;
             // Start time
@@ -750,7 +750,7 @@ namespace ZalsaBex.AzureSystem
                 if (null != m_BackgroundWorker)
                 {
                     if (0 != m_iFileCount)
-                        iProgress = (m_iSumFileConut * 100) / m_iFileCount;
+                        iProgress = (m_iSumFileCount * 100) / m_iFileCount;
                     else
                         iProgress = 0;
 
@@ -770,7 +770,7 @@ namespace ZalsaBex.AzureSystem
                     kbps /= 1024;
                     m_BackgroundWorker.ReportProgress(iProgress,
                                     string.Format(StringLookup.LoadString("String_Status_Upload"),
-                                    (m_iFileCount - m_iSumFileConut).ToString(),
+                                    (m_iFileCount - m_iSumFileCount).ToString(),
                                     GetExplorerFileSizeString(m_lTotalFileSize - m_lSumFileSize, false, true),
                                     kbps.ToString("#,##0.00")
                                     ));
@@ -782,7 +782,7 @@ namespace ZalsaBex.AzureSystem
                 {
                     case ENUM_PATHKIND.FILE:
                         UploadFile(szLocalPath, szFastCloudPath, ref _myOverwriteKind, ref m_arrEventLog);
-                        m_iSumFileConut++;
+                        m_iSumFileCount++;
                         System.IO.FileInfo fileInfo = new System.IO.FileInfo(szLocalPath);
                         m_lSumFileSize += fileInfo.Length;
                         break;
@@ -1010,7 +1010,7 @@ namespace ZalsaBex.AzureSystem
                     }
 
                     // Analysis the numbering and activate callback to notify progress state.
-                    m_iSumFileConut++;
+                    m_iSumFileCount++;
                     FileInfo fileInfoEnum = CloudFileExists(filename);
                     if (null != fileInfoEnum)
                     {
@@ -1030,7 +1030,7 @@ namespace ZalsaBex.AzureSystem
                         int iProgress;
                         if (0 != m_iFileCount)
                         {
-                            iProgress = (m_iSumFileConut * 100) / m_iFileCount;
+                            iProgress = (m_iSumFileCount * 100) / m_iFileCount;
                         }
                         else
                         {
@@ -1053,7 +1053,7 @@ namespace ZalsaBex.AzureSystem
                         double kbps = dl_speed;
                         m_BackgroundWorker.ReportProgress(iProgress,
                                         string.Format(StringLookup.LoadString("String_Status_Download"),
-                                        (m_iFileCount - m_iSumFileConut).ToString(),
+                                        (m_iFileCount - m_iSumFileCount).ToString(),
                                         ((m_lTotalFileSize - m_lSumFileSize) / 1024).ToString(StringLookup.LoadString("&ĨȠ̡б")),
                                         (kbps / 1024).ToString("#,##0.00")
                                         ));
@@ -1168,7 +1168,7 @@ namespace ZalsaBex.AzureSystem
 
             // Status variable initialize.
             // Download confirmed file count.
-            m_iSumFileConut = 0;
+            m_iSumFileCount = 0;
 
             // Total confirmed download file size.
             m_lSumFileSize = 0;
@@ -1194,7 +1194,7 @@ namespace ZalsaBex.AzureSystem
                 {
                     if (0 != m_iFileCount)
                     {
-                        iProgress = (m_iSumFileConut * 100) / m_iFileCount;
+                        iProgress = (m_iSumFileCount * 100) / m_iFileCount;
                     }
                     else
                     {
@@ -1217,7 +1217,7 @@ namespace ZalsaBex.AzureSystem
                     kbps /= 1024;
                     m_BackgroundWorker.ReportProgress(iProgress,
                                     string.Format(StringLookup.LoadString("String_Status_Download"),
-                                    (m_iFileCount - m_iSumFileConut).ToString(),
+                                    (m_iFileCount - m_iSumFileCount).ToString(),
                                     GetExplorerFileSizeString(m_lTotalFileSize - m_lSumFileSize, false, true),
                                     kbps.ToString("#,##0.00")
                                     ));
@@ -1231,7 +1231,7 @@ namespace ZalsaBex.AzureSystem
                         {
                             string strDownload = m_szDownloadPath + StringLookup.LoadString("]") + LibAzure.GetLastToken(szCloudPath);
                             DownloadFile(szCloudPath, strDownload, ref _myOverwriteKind, ref m_arrEventLog);
-                            m_iSumFileConut++;
+                            m_iSumFileCount++;
                             FileInfo fileInfo = CloudFileExists(szCloudPath);
                             m_lSumFileSize += fileInfo.FileSize;
                             break;
@@ -1530,7 +1530,7 @@ namespace ZalsaBex.AzureSystem
                         string szCmpDBPath = blobItem.Uri.LocalPath.ToString();
                         // Retrieve reference to a previously created container.
 
-                        string szContianerName = LibAzure.GetDirectory(szCmpDBPath, m_szAzurePath_Root);
+                        string szDirectoryPath = LibAzure.GetDirectory(szCmpDBPath, m_szAzurePath_Root);
 
                         string szLastPath = LibAzure.GetLastDirectory(szCmpDBPath, m_szAzurePath_Root);
 
@@ -1538,38 +1538,38 @@ namespace ZalsaBex.AzureSystem
                         if ("" == szCloudPath || StringLookup.LoadString(".") == szCloudPath)
                         {
                             // Find a same directory.
-                            TreeNode[] fullfilepath = Component.Find(szContianerName, false);
+                            TreeNode[] fullfilepath = Component.Find(szDirectoryPath, false);
                             if (null != fullfilepath)
                             {
-                                Trace.WriteLine(StringLookup.LoadString("String_Find_Cloud_Path") + szContianerName);
+                                Trace.WriteLine(StringLookup.LoadString("String_Find_Cloud_Path") + szDirectoryPath);
                             }
 
                             TreeNode node = new TreeNode();
                             node.Text = LibAzure.DeleteFastLastSlash(szLastPath);
-                            node.Name = szContianerName;
+                            node.Name = szDirectoryPath;
                             node.ImageIndex = m_iClosedIconIndex;
                             node.SelectedImageIndex = m_iClosedIconIndex;
                             Component.Add(node);
 
                             // Directory subroutine.
-                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szContianerName);
+                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirectoryPath);
                             RecursiveAddCloudDirectoryTree(node.Nodes, StringLookup.LoadString("String_EmptyString"), dblob);
                             continue;
                         }
                         // If specified folder is just same with szCloudPath...
                         // Add node is omitted.
-                        else if (szCompareString == szContianerName)
+                        else if (szCompareString == szDirectoryPath)
                         {
-                            // Directory subroutine in szContianerName
-                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szContianerName);
+                            // Directory subroutine in szDirectoryPath
+                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirectoryPath);
                             RecursiveAddCloudDirectoryTree(Component, StringLookup.LoadString("String_EmptyString"), dblob);
                             continue;
                         }
                         // default
                         else
                         {
-                            // Directory subroutine in szContianerName
-                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szContianerName);
+                            // Directory subroutine in szDirectoryPath
+                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirectoryPath);
                             RecursiveAddCloudDirectoryTree(Component, szCloudPath, dblob);
                         }
                     }
@@ -1592,7 +1592,7 @@ namespace ZalsaBex.AzureSystem
                     string szCmpDBDirPath = blobDirItem.Uri.LocalPath.ToString();
                     // Retrieve reference to a previously created container.
 
-                    string szDirContianerName = LibAzure.GetDirectory(szCmpDBDirPath, m_szAzurePath_Root);
+                    string szSubDirectoryPath = LibAzure.GetDirectory(szCmpDBDirPath, m_szAzurePath_Root);
 
                     string szDirLastPath = LibAzure.GetLastDirectory(szCmpDBDirPath, m_szAzurePath_Root);
 
@@ -1602,27 +1602,27 @@ namespace ZalsaBex.AzureSystem
                     {
                         TreeNode node = new TreeNode();
                         node.Text = LibAzure.DeleteFastLastSlash(szDirLastPath);
-                        node.Name = szDirContianerName;
+                        node.Name = szSubDirectoryPath;
                         node.ImageIndex = m_iClosedIconIndex;
                         node.SelectedImageIndex = m_iClosedIconIndex;
                         Component.Add(node);
 
                         // hierarchical calling the subroutine.
-                        CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirContianerName);
+                        CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szSubDirectoryPath);
                         RecursiveAddCloudDirectoryTree(node.Nodes, StringLookup.LoadString("String_EmptyString"), dblob);
                         continue;
                     }
-                    // If szDirContianerName is same to the root, force the call without any varation.
-                    else if (szCompareString == szDirContianerName)
+                    // If szSubDirectoryPath is same to the root, force the call without any varation.
+                    else if (szCompareString == szSubDirectoryPath)
                     {
                         // hierarchical calling the subroutine.
-                        CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirContianerName);
+                        CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szSubDirectoryPath);
                         RecursiveAddCloudDirectoryTree(Component, StringLookup.LoadString("String_EmptyString"), dblob);
                         continue;
                     }
 
                     // Directory subroutine.
-                    CloudBlobDirectory dblobb = m_CloudBlobDirectory.GetDirectoryReference(szDirContianerName);
+                    CloudBlobDirectory dblobb = m_CloudBlobDirectory.GetDirectoryReference(szSubDirectoryPath);
                     RecursiveAddCloudDirectoryTree(Component, szCloudPath, dblobb);
                 }
             }
