@@ -69,7 +69,7 @@ namespace App.CloudStorage
             this.radSKIP.TabIndex = 0;
             this.radSKIP.Text = "&Bỏ qua";
             this.radSKIP.UseVisualStyleBackColor = false;
-            this.radSKIP.CheckedChanged += new System.EventHandler(radSKIP_CheckedChanged);
+            this.radSKIP.CheckedChanged += new System.EventHandler(radOverwriteKind_CheckedChanged);
             // 
             // radReplaceIfNew
             // 
@@ -80,7 +80,7 @@ namespace App.CloudStorage
             this.radReplaceIfNew.TabIndex = 1;
             this.radReplaceIfNew.Text = "Ghi đị&e mới nếu như file đích cũ hơn";
             this.radReplaceIfNew.UseVisualStyleBackColor = false;
-            this.radReplaceIfNew.CheckedChanged += new System.EventHandler(radSKIP_CheckedChanged);
+            this.radReplaceIfNew.CheckedChanged += new System.EventHandler(radOverwriteKind_CheckedChanged);
             // 
             // radReplaceAll
             // 
@@ -91,7 +91,7 @@ namespace App.CloudStorage
             this.radReplaceAll.TabIndex = 2;
             this.radReplaceAll.Text = "Ghi &đe";
             this.radReplaceAll.UseVisualStyleBackColor = false;
-            this.radReplaceAll.CheckedChanged += new System.EventHandler(radSKIP_CheckedChanged);
+            this.radReplaceAll.CheckedChanged += new System.EventHandler(radOverwriteKind_CheckedChanged);
             // 
             // lblFileAlreadyExist
             // 
@@ -262,7 +262,7 @@ namespace App.CloudStorage
         {
             _myOverwriteKind = ENUM_OVERWRITEKIND.CANCEL;
         }
-        private void radSKIP_CheckedChanged(object sender, EventArgs e)
+        private void radOverwriteKind_CheckedChanged(object sender, EventArgs e)
         {
             this.btnUse.Enabled = true;
         }

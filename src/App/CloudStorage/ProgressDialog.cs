@@ -74,7 +74,7 @@ namespace App.CloudStorage
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "WaitingForm";
-            this.Load += new System.EventHandler(Form1_Load);
+            this.Load += new System.EventHandler(WaitingForm_Load);
             this.ResumeLayout(false);
 
         }
@@ -128,7 +128,7 @@ namespace App.CloudStorage
         }
 
         #region Phần các xự kiện xảy ra với Form
-        private void Form1_Load(System.Object sender, System.EventArgs e)
+        private void WaitingForm_Load(System.Object sender, System.EventArgs e)
         {
             this.Left = int.MinValue;
         }
@@ -140,7 +140,7 @@ namespace App.CloudStorage
         /// <summary>
         /// Thời điểm chạy của thread, dùng để tính thời gian timeout
         /// </summary>
-        private DateTime m_wS;
+        private DateTime m_StartTime;
         /// <summary>
         /// Thời gian xử lý, tính là giây
         /// </summary>
@@ -153,7 +153,7 @@ namespace App.CloudStorage
         /// <remarks></remarks>
         private void WaitingForm_Shown(System.Object sender, System.EventArgs e)
         {
-            m_wS = System.DateTime.Now;
+            m_StartTime = System.DateTime.Now;
             this.Enabled = false;
             mytask.RunWorkerAsync(m_Argument);
         }
@@ -200,7 +200,7 @@ namespace App.CloudStorage
                 btnStop.Enabled = false;
             }
             System.DateTime wE = DateTime.Now;
-            TimeSpan timeDiff = wE.Subtract(m_wS);
+            TimeSpan timeDiff = wE.Subtract(m_StartTime);
             int second = (int)timeDiff.TotalSeconds;
             if (second >= m_MaxWaitingSecond)
             {

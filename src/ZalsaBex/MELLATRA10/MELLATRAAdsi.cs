@@ -49,11 +49,11 @@ namespace ZalsaBex.MELLATRA10
         {
             // Iterates through the computers in the domain.
             List<string> MyNames = new List<String>();
-            DirectoryEntry localMachine = new DirectoryEntry();
+            DirectoryEntry domainEntry = new DirectoryEntry();
             try
             {
-                localMachine.Path = @"WinNT://" + myDomain;
-                foreach (DirectoryEntry child in localMachine.Children)
+                domainEntry.Path = @"WinNT://" + myDomain;
+                foreach (DirectoryEntry child in domainEntry.Children)
                 {
                     switch (child.SchemaClassName)
                     {
@@ -70,7 +70,7 @@ namespace ZalsaBex.MELLATRA10
             }
             finally
             {
-                localMachine.Dispose();
+                domainEntry.Dispose();
             }
 
             return MyNames;
