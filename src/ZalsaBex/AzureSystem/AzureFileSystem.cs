@@ -42,11 +42,11 @@ namespace ZalsaBex.AzureSystem
         private string m_szRelPath_Root;
         private CloudStorageAccount m_StorageAccount;
         private CloudBlobClient m_CloudBlobClient;
-        private CloudBlobContainer m_CloudBlobDirectory;
+        private CloudBlobContainer m_CloudBlobContainer;
         private CloudTableClient m_CloudTableClient;
         private TableServiceContext m_CloudDataServiceContext;
         private BackgroundWorker m_BackgroundWorker;
-        private List<string> m_szLocalPath;
+        private List<string> m_szSourcePaths;
         private string m_szCloudPath;
         private string m_szDownloadPath;
         private ENUM_OVERWRITEKIND _myOverwriteKind;
@@ -56,7 +56,7 @@ namespace ZalsaBex.AzureSystem
         private long m_lSumFileSize;
         private int m_iFileCount;
         private long m_lTotalFileSize;
-        private DateTime m_StaticTime;
+        private DateTime m_StartTime;
         private bool m_fDebug;
         private int m_iOpenedIconIndex;
         private int m_iClosedIconIndex;
@@ -101,13 +101,13 @@ namespace ZalsaBex.AzureSystem
                 m_CloudBlobClient = m_StorageAccount.CreateCloudBlobClient();
                 // Set retry policy
                 m_CloudBlobClient.RetryPolicy = RetryPolicies.Retry(1, TimeSpan.FromMilliseconds(250f));
-                m_CloudBlobDirectory = m_CloudBlobClient.GetContainerReference(m_szAzurePath_Root);
+                m_CloudBlobContainer = m_CloudBlobClient.GetContainerReference(m_szAzurePath_Root);
                 // Create the container if it doesn't already exist.
-                m_CloudBlobDirectory.CreateIfNotExist();
+                m_CloudBlobContainer.CreateIfNotExist();
                 // Keep the container private; blobs are reached through the storage account.
                 BlobContainerPermissions sessionFolderPermissions = new BlobContainerPermissions();
                 sessionFolderPermissions.PublicAccess = BlobContainerPublicAccessType.Off;
-                m_CloudBlobDirectory.SetPermissions(sessionFolderPermissions);
+                m_CloudBlobContainer.SetPermissions(sessionFolderPermissions);
 
                 // Create the table service client.
                 m_CloudTableClient = m_StorageAccount.CreateCloudTableClient();
@@ -266,10 +266,10 @@ namespace ZalsaBex.AzureSystem
         public bool UploadFile(string szLocalPath, string szCloudPath, ref ENUM_OVERWRITEKIND eOverwriteKind, ref List<EventInfo> arrEventLog)
         {
             int iEventID = 1000;
-            string szFastCloudPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            string szTrimmedCloudPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Upload_File_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
+                WriteEvent(StringLookup.LoadString("String_Log_Upload_File_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szTrimmedCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
                 // If local path is not existent, return false.
                 if (false == File.Exists(szLocalPath))
@@ -290,7 +290,7 @@ namespace ZalsaBex.AzureSystem
 
                 // Build the blob address.
                 string szBlobAddress;
-                if ("" == szFastCloudPath)
+                if ("" == szTrimmedCloudPath)
                 {
                     // root path
                     szBlobAddress = System.IO.Path.GetFileName(szLocalPath);
@@ -298,12 +298,12 @@ namespace ZalsaBex.AzureSystem
                 else
                 {
                     // sub path
-                    szBlobAddress = szFastCloudPath + StringLookup.LoadString(".") + System.IO.Path.GetFileName(szLocalPath);
+                    szBlobAddress = szTrimmedCloudPath + StringLookup.LoadString(".") + System.IO.Path.GetFileName(szLocalPath);
                 }
 
 
                 // If specified file exists already in the container..
-                if (true == LibAzure.BlobExists(m_CloudBlobDirectory, szBlobAddress))
+                if (true == LibAzure.BlobExists(m_CloudBlobContainer, szBlobAddress))
                 {
                     // Ask the user unless a choice for all files was made before.
                     ENUM_OVERWRITEKIND eKind = eOverwriteKind;
@@ -378,11 +378,11 @@ namespace ZalsaBex.AzureSystem
                     }
 
                     // After overwrite kind decision, delete a specified file.
-                    LibAzure.DeleteBlobIfExists(m_CloudBlobDirectory, szBlobAddress);
+                    LibAzure.DeleteBlobIfExists(m_CloudBlobContainer, szBlobAddress);
                 }
 
                 // Upload a file.
-                if (false == LibAzure.UploadBlob(m_CloudBlobDirectory, szLocalPath, szFastCloudPath))
+                if (false == LibAzure.UploadBlob(m_CloudBlobContainer, szLocalPath, szTrimmedCloudPath))
                 {
                     WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_BLOB);
                     arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFILE_NG_BLOB, szLocalPath, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), szLocalPath)));
@@ -417,10 +417,10 @@ namespace ZalsaBex.AzureSystem
         public bool UploadFolder(String szLocalPath, String szCloudPath, ref ENUM_OVERWRITEKIND eOverwriteKind, ref List<EventInfo> arrEventLog)
         {
             int iEventID = 1010;
-            string szFastCloudPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            string szTrimmedCloudPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Upload_Folder_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
+                WriteEvent(StringLookup.LoadString("String_Log_Upload_Folder_Function_Call") + szLocalPath + StringLookup.LoadString("-") + szTrimmedCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
 
                 // If local path is not existent, return false.
                 if (false == Directory.Exists(szLocalPath))
@@ -468,7 +468,7 @@ namespace ZalsaBex.AzureSystem
                         }
 
                         DateTime now = DateTime.Now;
-                        TimeSpan elapsedTime = now.Subtract(m_StaticTime);
+                        TimeSpan elapsedTime = now.Subtract(m_StartTime);
                         long seconds = (long)elapsedTime.TotalSeconds;
                         long dl_speed;
                         if (0 != seconds)
@@ -495,7 +495,7 @@ namespace ZalsaBex.AzureSystem
 
                     // Build the blob address.
                     string szBlobAddress;
-                    if ("" == szFastCloudPath)
+                    if ("" == szTrimmedCloudPath)
                     {
                         // root path
                         szBlobAddress = System.IO.Path.GetFileName(filename);
@@ -503,12 +503,12 @@ namespace ZalsaBex.AzureSystem
                     else
                     {
                         // sub path
-                        szBlobAddress = szFastCloudPath + StringLookup.LoadString(".") + System.IO.Path.GetFileName(filename);
+                        szBlobAddress = szTrimmedCloudPath + StringLookup.LoadString(".") + System.IO.Path.GetFileName(filename);
                     }
 
 
                     // If specified file exists already in the container..
-                    if (true == LibAzure.BlobExists(m_CloudBlobDirectory, szBlobAddress))
+                    if (true == LibAzure.BlobExists(m_CloudBlobContainer, szBlobAddress))
                     {
                         // Ask the user unless a choice for all files was made before.
                         ENUM_OVERWRITEKIND eKind = eOverwriteKind;
@@ -584,11 +584,11 @@ namespace ZalsaBex.AzureSystem
                         }
 
                         // After overwrite kind decision, delete a specified file.
-                        LibAzure.DeleteBlobIfExists(m_CloudBlobDirectory, szBlobAddress);
+                        LibAzure.DeleteBlobIfExists(m_CloudBlobContainer, szBlobAddress);
                     }
 
                     // Upload a file.
-                    if (false == LibAzure.UploadBlob(m_CloudBlobDirectory, filename, szFastCloudPath))
+                    if (false == LibAzure.UploadBlob(m_CloudBlobContainer, filename, szTrimmedCloudPath))
                     {
                         WriteErrorEvent(StringLookup.LoadString("String_Log_File_Upload_Error"), EventLogEntryType.Error, iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_BLOB);
                         arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_UPLOADFOLDER_NG_BLOB, filename, string.Format(StringLookup.LoadString("String_Log_File_Upload_Error"), filename)));
@@ -613,7 +613,7 @@ namespace ZalsaBex.AzureSystem
                     string dirnameNoBar = System.IO.Path.GetFileName(dirname);
                     string dirnameFullLocalPath = szLocalPath + StringLookup.LoadString("]") + dirnameNoBar;
                     string dirnameFullCloudPath;
-                    if ("" == szFastCloudPath)
+                    if ("" == szTrimmedCloudPath)
                     {
                         // root path
                         dirnameFullCloudPath = dirnameNoBar;
@@ -621,7 +621,7 @@ namespace ZalsaBex.AzureSystem
                     else
                     {
                         // sub path
-                        dirnameFullCloudPath = szFastCloudPath + StringLookup.LoadString(".") + dirnameNoBar;
+                        dirnameFullCloudPath = szTrimmedCloudPath + StringLookup.LoadString(".") + dirnameNoBar;
                     }
 
                     UploadFolder(dirnameFullLocalPath, dirnameFullCloudPath, ref eOverwriteKind, ref arrEventLog);
@@ -643,7 +643,7 @@ namespace ZalsaBex.AzureSystem
         /// </summary>
         public bool UploadFiles(List<string> szLocalPath, string szCloudPath, ref ENUM_OVERWRITEKIND eOverwriteKind, ref List<EventInfo> arrEventLog)
         {
-            m_szLocalPath = szLocalPath;
+            m_szSourcePaths = szLocalPath;
             m_szCloudPath = szCloudPath;
             _myOverwriteKind = eOverwriteKind;
             m_arrEventLog = arrEventLog;
@@ -654,8 +654,8 @@ namespace ZalsaBex.AzureSystem
 
             try
             {
-                ProgressDialog backgroundWorker = new ProgressDialog(StringLookup.LoadString("逶襏炴激"), new DoWorkEventHandler(UploadFilesThreadFunc), 100, 1);
-                DialogResult dialogResult = backgroundWorker.ShowDialog();
+                ProgressDialog progressDialog = new ProgressDialog(StringLookup.LoadString("逶襏炴激"), new DoWorkEventHandler(UploadFilesThreadFunc), 100, 1);
+                DialogResult dialogResult = progressDialog.ShowDialog();
                 if (System.Windows.Forms.DialogResult.Cancel == dialogResult)
                 {
                     // If dialog is cancel by clicking Cancel button..
@@ -664,9 +664,9 @@ namespace ZalsaBex.AzureSystem
                 }
                 else if (System.Windows.Forms.DialogResult.OK == dialogResult)
                 {
-                    int iError = (int)backgroundWorker.Result;
+                    int iError = (int)progressDialog.Result;
                 }
-                backgroundWorker.Dispose();
+                progressDialog.Dispose();
                 return fSucceed;
             }
             catch (Exception ex)
@@ -682,14 +682,14 @@ namespace ZalsaBex.AzureSystem
             int iEventID = 1050;
 
             // If count is 0, no more procedure is executed.
-            int iFilesCount = m_szLocalPath.Count();
+            int iFilesCount = m_szSourcePaths.Count();
             if (0 == iFilesCount)
             {
                 return;
             }
 
-            // Fast-Last / is truncated
-            string szFastCloudPath = LibAzure.DeleteFastLastSlash(m_szCloudPath);
+            // The first and the last / are truncated
+            string szTrimmedCloudPath = LibAzure.DeleteFirstLastSlash(m_szCloudPath);
 
             m_WorkerEventArg = e;
 
@@ -697,7 +697,7 @@ namespace ZalsaBex.AzureSystem
             m_iFileCount = 0;
             m_lTotalFileSize = 0;
 
-            foreach (string strLocalPath in m_szLocalPath)
+            foreach (string strLocalPath in m_szSourcePaths)
             {
                 switch (GetLocalPathKind(strLocalPath))
                 {
@@ -731,13 +731,13 @@ namespace ZalsaBex.AzureSystem
             // Total confirmed upload file size.
             m_lSumFileSize = 0;
             // Start time
-            m_StaticTime = DateTime.Now;
+            m_StartTime = DateTime.Now;
 
             // BackgroundWorker delivery.
             m_BackgroundWorker = (BackgroundWorker)sender;
 
             // Execute uploading for each list.
-            foreach (string szLocalPath in m_szLocalPath)
+            foreach (string szLocalPath in m_szSourcePaths)
             {
                 // Check if cancel pending is issued in system.
                 if (true == m_BackgroundWorker.CancellationPending)
@@ -755,7 +755,7 @@ namespace ZalsaBex.AzureSystem
                         iProgress = 0;
 
                     DateTime now = DateTime.Now;
-                    TimeSpan elapsedTime = now.Subtract(m_StaticTime);
+                    TimeSpan elapsedTime = now.Subtract(m_StartTime);
                     long seconds = (long)elapsedTime.TotalSeconds;
                     long dl_speed = 0;
                     if (0 != seconds)
@@ -781,7 +781,7 @@ namespace ZalsaBex.AzureSystem
                 switch (GetLocalPathKind(szLocalPath))
                 {
                     case ENUM_PATHKIND.FILE:
-                        UploadFile(szLocalPath, szFastCloudPath, ref _myOverwriteKind, ref m_arrEventLog);
+                        UploadFile(szLocalPath, szTrimmedCloudPath, ref _myOverwriteKind, ref m_arrEventLog);
                         m_iSumFileCount++;
                         System.IO.FileInfo fileInfo = new System.IO.FileInfo(szLocalPath);
                         m_lSumFileSize += fileInfo.Length;
@@ -790,7 +790,7 @@ namespace ZalsaBex.AzureSystem
                     case ENUM_PATHKIND.FOLDER:
                         string szFolderName = System.IO.Path.GetFileName(szLocalPath);
                         string szCloudPath;
-                        if ("" == szFastCloudPath)
+                        if ("" == szTrimmedCloudPath)
                         {
                             // Root
                             szCloudPath = szFolderName;
@@ -798,7 +798,7 @@ namespace ZalsaBex.AzureSystem
                         else
                         {
                             // Sub
-                            szCloudPath = szFastCloudPath + StringLookup.LoadString(".") + szFolderName;
+                            szCloudPath = szTrimmedCloudPath + StringLookup.LoadString(".") + szFolderName;
                         }
                         UploadFolder(szLocalPath, szCloudPath, ref _myOverwriteKind, ref m_arrEventLog);
                         break;
@@ -832,7 +832,7 @@ namespace ZalsaBex.AzureSystem
             {
                 WriteEvent(StringLookup.LoadString("String_Log_Download_File_Function_Call") + szCloudPath + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
                 // If specified file does not exist, return false.
-                if (false == LibAzure.BlobExists(m_CloudBlobDirectory, szCloudPath))
+                if (false == LibAzure.BlobExists(m_CloudBlobContainer, szCloudPath))
                 {
                     arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_NG_BLOBEXISTS, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Cloud_Not_Exist"), szCloudPath)));
                     return false;
@@ -930,7 +930,7 @@ namespace ZalsaBex.AzureSystem
 
                 // Download a file.
                 szLocalPath_ForStatic = System.IO.Path.GetDirectoryName(szLocalPath) + StringLookup.LoadString("String_Backslash") + System.IO.Path.GetRandomFileName();
-                if (false == LibAzure.DownloadBlob(m_CloudBlobDirectory, szCloudPath, szLocalPath_ForStatic))
+                if (false == LibAzure.DownloadBlob(m_CloudBlobContainer, szCloudPath, szLocalPath_ForStatic))
                 {
                     arrEventLog.Add(new EventInfo(iEventID, CloudTransferCodes.FSN_DOWNLOADFILE_NG_TEMP, szCloudPath, string.Format(StringLookup.LoadString("String_Log_File_Download_Error"), szCloudPath)));
                     return false;
@@ -980,8 +980,8 @@ namespace ZalsaBex.AzureSystem
         public bool DownloadFolder(String szCloudPath, String szLocalPath, ref ENUM_OVERWRITEKIND eOverwriteKind, ref List<EventInfo> arrEventLog)
         {
             int iEventID = 2020;
-            string fastCloudPath = LibAzure.DeleteFastLastSlash(szCloudPath);
-            string fastLocalPath = LibAzure.DeleteFastLastSlash(szLocalPath) + StringLookup.LoadString("]");
+            string fastCloudPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
+            string localFolderPrefix = LibAzure.DeleteFirstLastSlash(szLocalPath) + StringLookup.LoadString("]");
             try
             {
                 WriteEvent(StringLookup.LoadString("String_Log_Download_Folder_Function_Call") + szCloudPath + StringLookup.LoadString("-") + szLocalPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
@@ -1005,7 +1005,7 @@ namespace ZalsaBex.AzureSystem
                     if (filename.ToCharArray()[filename.Length - 1] == '/')
                     {
                         // It is folder then its subfolder will be downloaded
-                        DownloadFolder(filename, szLocalPath + '\\' + LibAzure.GetLastToken(LibAzure.DeleteFastLastSlash(filename)), ref eOverwriteKind, ref arrEventLog);
+                        DownloadFolder(filename, szLocalPath + '\\' + LibAzure.GetLastToken(LibAzure.DeleteFirstLastSlash(filename)), ref eOverwriteKind, ref arrEventLog);
                         continue;
                     }
 
@@ -1038,7 +1038,7 @@ namespace ZalsaBex.AzureSystem
                         }
 
                         DateTime now = DateTime.Now;
-                        TimeSpan elapsedTime = now.Subtract(m_StaticTime);
+                        TimeSpan elapsedTime = now.Subtract(m_StartTime);
                         long seconds = (long)elapsedTime.TotalSeconds;
                         long dl_speed;
                         if (0 != seconds)
@@ -1061,7 +1061,7 @@ namespace ZalsaBex.AzureSystem
 
                     // If exist delete the target path/file
                     string localPathFile = LibAzure.GetLastToken(filename);
-                    localPathFile = fastLocalPath + localPathFile;
+                    localPathFile = localFolderPrefix + localPathFile;
                     if (true == File.Exists(filename))
                     {
                         File.Delete(filename);
@@ -1093,7 +1093,7 @@ namespace ZalsaBex.AzureSystem
         /// </summary>
         public bool DownloadFiles(List<string> szCloudPath, string szLocalPath, ref ENUM_OVERWRITEKIND eOverwriteKind, ref List<EventInfo> arrEventLog)
         {
-            m_szLocalPath = szCloudPath;
+            m_szSourcePaths = szCloudPath;
             m_szDownloadPath = szLocalPath;
             _myOverwriteKind = eOverwriteKind;
             m_arrEventLog = arrEventLog;
@@ -1104,8 +1104,8 @@ namespace ZalsaBex.AzureSystem
 
             try
             {
-                ProgressDialog backgroundWorker = new ProgressDialog(StringLookup.LoadString("逶襏炴激"), new DoWorkEventHandler(DownloadFilesThreadFunc), 100, 1);
-                DialogResult dialogResult = backgroundWorker.ShowDialog();
+                ProgressDialog progressDialog = new ProgressDialog(StringLookup.LoadString("逶襏炴激"), new DoWorkEventHandler(DownloadFilesThreadFunc), 100, 1);
+                DialogResult dialogResult = progressDialog.ShowDialog();
                 if (System.Windows.Forms.DialogResult.Cancel == dialogResult)
                 {
                     // If dialog is cancel by clicking Cancel button..
@@ -1114,9 +1114,9 @@ namespace ZalsaBex.AzureSystem
                 }
                 else if (System.Windows.Forms.DialogResult.OK == dialogResult)
                 {
-                    int iError = (int)backgroundWorker.Result;
+                    int iError = (int)progressDialog.Result;
                 }
-                backgroundWorker.Dispose();
+                progressDialog.Dispose();
                 return fSucceed;
             }
             catch (Exception ex)
@@ -1134,7 +1134,7 @@ namespace ZalsaBex.AzureSystem
             int iEventID = 2050;
 
             // If count is 0, no more procedure is executed.
-            int iFilesCount = m_szLocalPath.Count();
+            int iFilesCount = m_szSourcePaths.Count();
             if (0 == iFilesCount)
             {
                 return;
@@ -1145,7 +1145,7 @@ namespace ZalsaBex.AzureSystem
             // Precheck on list. Statistic.
             m_lTotalFileSize = 0;
             m_iFileCount = 0;
-            foreach (string strCloudPath in m_szLocalPath)
+            foreach (string strCloudPath in m_szSourcePaths)
             {
                 switch (GetCloudPathKind(strCloudPath))
                 {
@@ -1174,12 +1174,12 @@ namespace ZalsaBex.AzureSystem
             m_lSumFileSize = 0;
 
             // Start time
-            m_StaticTime = DateTime.Now;
+            m_StartTime = DateTime.Now;
 
             // Execute downloading for each list. recursively.
             // It have to check whether directory or file.
             m_BackgroundWorker = (BackgroundWorker)sender;
-            foreach (string szCloudPath in m_szLocalPath)
+            foreach (string szCloudPath in m_szSourcePaths)
             {
                 // Check if cancel pending is issued in system.
                 if (true == m_BackgroundWorker.CancellationPending)
@@ -1202,7 +1202,7 @@ namespace ZalsaBex.AzureSystem
                     }
 
                     DateTime now = DateTime.Now;
-                    TimeSpan elapsedTime = now.Subtract(m_StaticTime);
+                    TimeSpan elapsedTime = now.Subtract(m_StartTime);
                     long seconds = (long)elapsedTime.TotalSeconds;
                     long dl_speed = 0;
                     if (0 != seconds)
@@ -1239,7 +1239,7 @@ namespace ZalsaBex.AzureSystem
 
                     case ENUM_PATHKIND.FOLDER:
                         {
-                            string strDownload = m_szDownloadPath + StringLookup.LoadString("]") + LibAzure.GetLastToken(LibAzure.DeleteFastLastSlash(szCloudPath));
+                            string strDownload = m_szDownloadPath + StringLookup.LoadString("]") + LibAzure.GetLastToken(LibAzure.DeleteFirstLastSlash(szCloudPath));
                             DownloadFolder(szCloudPath, strDownload, ref _myOverwriteKind, ref m_arrEventLog);
                             break;
                         }
@@ -1277,7 +1277,7 @@ namespace ZalsaBex.AzureSystem
                 if (true == DeleteTable(m_CloudTableClient, szCloudPath))
                 {
                     // The table data deleted.
-                    LibAzure.DeleteBlobIfExists(m_CloudBlobDirectory, szCloudPath);
+                    LibAzure.DeleteBlobIfExists(m_CloudBlobContainer, szCloudPath);
 
                     WriteEvent(string.Format(StringLookup.LoadString("String_Log_File_Delete_OK"), szCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETE_OK);
                     return true;
@@ -1302,11 +1302,11 @@ namespace ZalsaBex.AzureSystem
         public bool DeleteFolder(string szCloudPath)
         {
             int iEventID = 3010;
-            string szFastCloudPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            string szTrimmedCloudPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
             try
             {
-                WriteEvent(StringLookup.LoadString("String_Log_Delete_Folder_Function_Call") + szFastCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
-                if ("" != szFastCloudPath)
+                WriteEvent(StringLookup.LoadString("String_Log_Delete_Folder_Function_Call") + szTrimmedCloudPath + StringLookup.LoadString("("), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_START);
+                if ("" != szTrimmedCloudPath)
                 {
                     // Deletes a specified folder..
                     TableServiceContext context = m_CloudTableClient.GetDataServiceContext();
@@ -1315,12 +1315,12 @@ namespace ZalsaBex.AzureSystem
                                 select f;
                     foreach (FileInfo file in files)
                     {
-                        if (0 == file.CloudPath.ToString().IndexOf(szFastCloudPath))
+                        if (0 == file.CloudPath.ToString().IndexOf(szTrimmedCloudPath))
                         {
-                            if (file.CloudPath.Substring(szFastCloudPath.Length, 1) == StringLookup.LoadString("."))
+                            if (file.CloudPath.Substring(szTrimmedCloudPath.Length, 1) == StringLookup.LoadString("."))
                             {
                                 context.DeleteObject(file);
-                                LibAzure.DeleteBlobIfExists(m_CloudBlobDirectory, file.CloudPath);
+                                LibAzure.DeleteBlobIfExists(m_CloudBlobContainer, file.CloudPath);
                             }
                         }
                     }
@@ -1332,12 +1332,12 @@ namespace ZalsaBex.AzureSystem
                     DeleteAll();
                 }
 
-                WriteEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_OK"), szFastCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEDIR_OK);
+                WriteEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_OK"), szTrimmedCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEDIR_OK);
                 return true; // ok
             }
             catch (Exception)
             {
-                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_Error"), szFastCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEDIR_NG);
+                WriteErrorEvent(string.Format(StringLookup.LoadString("String_Log_Folder_Delete_Error"), szTrimmedCloudPath), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEDIR_NG);
                 return false; // error
             }
         }
@@ -1359,7 +1359,7 @@ namespace ZalsaBex.AzureSystem
                 foreach (FileInfo file in files)
                 {
                     context.DeleteObject(file);
-                    LibAzure.DeleteBlobIfExists(m_CloudBlobDirectory, file.CloudPath);
+                    LibAzure.DeleteBlobIfExists(m_CloudBlobContainer, file.CloudPath);
                 }
                 context.SaveChanges();
                 WriteEvent(StringLookup.LoadString("String_Log_Folder_Delete_OK"), EventLogEntryType.Information, iEventID, CloudTransferCodes.FSN_DELETEALL_OK);
@@ -1383,7 +1383,7 @@ namespace ZalsaBex.AzureSystem
 
             try
             {
-                szCmpPath = LibAzure.DeleteFastLastSlash(szCloudPath).ToUpper();
+                szCmpPath = LibAzure.DeleteFirstLastSlash(szCloudPath).ToUpper();
 
                 // Root?
                 // When you access to root path, it is available without confirm.
@@ -1396,13 +1396,13 @@ namespace ZalsaBex.AzureSystem
                 string[] szGetedPath = szCmpPath.Split(new Char[] { '/' });
 
                 // Enumerate the directories in the container.
-                foreach (IListBlobItem blobItem in m_CloudBlobDirectory.ListBlobs())
+                foreach (IListBlobItem blobItem in m_CloudBlobContainer.ListBlobs())
                 {
                     if (blobItem is CloudBlobDirectory)
                     {
                         string szCmpDBPath = LibAzure.GetDirectory(blobItem.Uri.ToString(), m_szAzurePath_Root);
 
-                        szCmpDBPath = LibAzure.DeleteFastLastSlash(szCmpDBPath).ToUpper();
+                        szCmpDBPath = LibAzure.DeleteFirstLastSlash(szCmpDBPath).ToUpper();
 
                         if (szCmpPath == szCmpDBPath)
                         {
@@ -1441,7 +1441,7 @@ namespace ZalsaBex.AzureSystem
                     {
                         string szCmpDBPath = LibAzure.GetDirectory(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
 
-                        szCmpDBPath = LibAzure.DeleteFastLastSlash(szCmpDBPath);
+                        szCmpDBPath = LibAzure.DeleteFirstLastSlash(szCmpDBPath);
 
                         string[] szDBPath = szCmpDBPath.ToUpper().Split(new Char[] { '/' });
                         if (szDBPath[iIndex - 1] == szGetedPath[iIndex - 1])
@@ -1480,10 +1480,10 @@ namespace ZalsaBex.AzureSystem
                     return true;
                 }
 
-                string szPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+                string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
 
                 // make a new directory
-                CloudBlobDirectory CloudBlobDirectory = m_CloudBlobDirectory.GetDirectoryReference(szPath);
+                CloudBlobDirectory CloudBlobDirectory = m_CloudBlobContainer.GetDirectoryReference(szPath);
                 CloudBlockBlob CloudBlockBlobFile_t = CloudBlobDirectory.GetBlockBlobReference("");
                 CloudBlockBlobFile_t.UploadText("");
 
@@ -1522,8 +1522,8 @@ namespace ZalsaBex.AzureSystem
             {
                 Component.Clear(); // clear for a initial time
 
-                String szCompareString = LibAzure.DeleteFastLastSlash(szCloudPath) + '/';
-                foreach (IListBlobItem blobItem in m_CloudBlobDirectory.ListBlobs())
+                String szCompareString = LibAzure.DeleteFirstLastSlash(szCloudPath) + '/';
+                foreach (IListBlobItem blobItem in m_CloudBlobContainer.ListBlobs())
                 {
                     if (blobItem is CloudBlobDirectory)
                     {
@@ -1545,14 +1545,14 @@ namespace ZalsaBex.AzureSystem
                             }
 
                             TreeNode node = new TreeNode();
-                            node.Text = LibAzure.DeleteFastLastSlash(szLastPath);
+                            node.Text = LibAzure.DeleteFirstLastSlash(szLastPath);
                             node.Name = szDirectoryPath;
                             node.ImageIndex = m_iClosedIconIndex;
                             node.SelectedImageIndex = m_iClosedIconIndex;
                             Component.Add(node);
 
                             // Directory subroutine.
-                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirectoryPath);
+                            CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szDirectoryPath);
                             RecursiveAddCloudDirectoryTree(node.Nodes, StringLookup.LoadString("String_EmptyString"), dblob);
                             continue;
                         }
@@ -1561,7 +1561,7 @@ namespace ZalsaBex.AzureSystem
                         else if (szCompareString == szDirectoryPath)
                         {
                             // Directory subroutine in szDirectoryPath
-                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirectoryPath);
+                            CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szDirectoryPath);
                             RecursiveAddCloudDirectoryTree(Component, StringLookup.LoadString("String_EmptyString"), dblob);
                             continue;
                         }
@@ -1569,7 +1569,7 @@ namespace ZalsaBex.AzureSystem
                         else
                         {
                             // Directory subroutine in szDirectoryPath
-                            CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szDirectoryPath);
+                            CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szDirectoryPath);
                             RecursiveAddCloudDirectoryTree(Component, szCloudPath, dblob);
                         }
                     }
@@ -1584,7 +1584,7 @@ namespace ZalsaBex.AzureSystem
         /// </summary>
         private void RecursiveAddCloudDirectoryTree(System.Windows.Forms.TreeNodeCollection Component, string szCloudPath, CloudBlobDirectory CloudBlobDirectory)
         {
-            String szCompareString = LibAzure.DeleteFastLastSlash(szCloudPath) + '/';
+            String szCompareString = LibAzure.DeleteFirstLastSlash(szCloudPath) + '/';
             foreach (IListBlobItem blobDirItem in CloudBlobDirectory.ListBlobs())
             {
                 if (blobDirItem is CloudBlobDirectory)
@@ -1601,14 +1601,14 @@ namespace ZalsaBex.AzureSystem
                     if ("" == szCloudPath)
                     {
                         TreeNode node = new TreeNode();
-                        node.Text = LibAzure.DeleteFastLastSlash(szDirLastPath);
+                        node.Text = LibAzure.DeleteFirstLastSlash(szDirLastPath);
                         node.Name = szSubDirectoryPath;
                         node.ImageIndex = m_iClosedIconIndex;
                         node.SelectedImageIndex = m_iClosedIconIndex;
                         Component.Add(node);
 
                         // hierarchical calling the subroutine.
-                        CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szSubDirectoryPath);
+                        CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szSubDirectoryPath);
                         RecursiveAddCloudDirectoryTree(node.Nodes, StringLookup.LoadString("String_EmptyString"), dblob);
                         continue;
                     }
@@ -1616,13 +1616,13 @@ namespace ZalsaBex.AzureSystem
                     else if (szCompareString == szSubDirectoryPath)
                     {
                         // hierarchical calling the subroutine.
-                        CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szSubDirectoryPath);
+                        CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szSubDirectoryPath);
                         RecursiveAddCloudDirectoryTree(Component, StringLookup.LoadString("String_EmptyString"), dblob);
                         continue;
                     }
 
                     // Directory subroutine.
-                    CloudBlobDirectory dblobb = m_CloudBlobDirectory.GetDirectoryReference(szSubDirectoryPath);
+                    CloudBlobDirectory dblobb = m_CloudBlobContainer.GetDirectoryReference(szSubDirectoryPath);
                     RecursiveAddCloudDirectoryTree(Component, szCloudPath, dblobb);
                 }
             }
@@ -1639,7 +1639,7 @@ namespace ZalsaBex.AzureSystem
             {
                 return ENUM_PATHKIND.FILE;
             }
-            String szRootCheckPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            String szRootCheckPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
             if (true == CloudDirectoryExists(szRootCheckPath))
             {
                 return ENUM_PATHKIND.FOLDER;
@@ -1661,7 +1661,7 @@ namespace ZalsaBex.AzureSystem
                     return null;
                 }
                 // Get path without the last directory symbol
-                string szPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+                string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
 
                 // Get a hash string of a specified path for search a specified file.
                 string szMD5 = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szPath, StringLookup.LoadString("nŦȴ")).ToLower();
@@ -1674,7 +1674,7 @@ namespace ZalsaBex.AzureSystem
                     return null; // failed
 
                 // if the blob file is not exist, return null.
-                if (false == LibAzure.BlobExists(m_CloudBlobDirectory, szPath))
+                if (false == LibAzure.BlobExists(m_CloudBlobContainer, szPath))
                 {
                     return null; // failed
                 }
@@ -1756,7 +1756,7 @@ namespace ZalsaBex.AzureSystem
             long iTotalSize = 0;
 
             // Get path without the last directory symbol
-            string szPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
 
             // check if request folder is exist... or maybe can exist.
             if (false == CloudDirectoryExists(szPath))
@@ -1771,12 +1771,12 @@ namespace ZalsaBex.AzureSystem
                 // Root
                 if ("" == szPath)
                 {
-                    enumeration = m_CloudBlobDirectory.ListBlobs();
+                    enumeration = m_CloudBlobContainer.ListBlobs();
                 }
                 // sub
                 else
                 {
-                    CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szPath);
+                    CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szPath);
                     enumeration = dblob.ListBlobs();
                 }
 
@@ -1827,7 +1827,7 @@ namespace ZalsaBex.AzureSystem
         {
             // Get path without the last directory symbol
             List<string> filenames = new List<string>();
-            string szPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
             try
             {
                 IEnumerable<IListBlobItem> enumeration;
@@ -1835,12 +1835,12 @@ namespace ZalsaBex.AzureSystem
                 // Root
                 if ("" == szPath)
                 {
-                    enumeration = m_CloudBlobDirectory.ListBlobs();
+                    enumeration = m_CloudBlobContainer.ListBlobs();
                 }
                 // sub
                 else
                 {
-                    CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szPath);
+                    CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szPath);
                     enumeration = dblob.ListBlobs();
                 }
 
@@ -1910,13 +1910,13 @@ namespace ZalsaBex.AzureSystem
         {
             // Get path without the last directory symbol
             List<FileInfo> cFileInfo = new List<FileInfo>();
-            string szPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
 
             string[] szGetedPath = szPath.Split(new Char[] { '/' });
             try
             {
                 // Enumerate the items of the container.
-                foreach (IListBlobItem blobItem in m_CloudBlobDirectory.ListBlobs())
+                foreach (IListBlobItem blobItem in m_CloudBlobContainer.ListBlobs())
                 {
 
                     // If szCloudPath is "/" directory.
@@ -1947,12 +1947,12 @@ namespace ZalsaBex.AzureSystem
                                 // If the path has more parts, search recursively.
                                 if (1 == szGetedPath.Count())
                                 {
-                                    CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szCompareGetedPath[szCompareGetedPath.Length - 2]);
+                                    CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szCompareGetedPath[szCompareGetedPath.Length - 2]);
                                     RecursiveGetCloudFileInfos("", 1, dblob, cFileInfo);
                                 }
                                 else
                                 {
-                                    CloudBlobDirectory dblob = m_CloudBlobDirectory.GetDirectoryReference(szCompareGetedPath[szCompareGetedPath.Length - 2]);
+                                    CloudBlobDirectory dblob = m_CloudBlobContainer.GetDirectoryReference(szCompareGetedPath[szCompareGetedPath.Length - 2]);
                                     RecursiveGetCloudFileInfos(szCloudPath, 1, dblob, cFileInfo);
                                 }
                             }
@@ -1968,7 +1968,7 @@ namespace ZalsaBex.AzureSystem
         }
         private void RecursiveGetCloudFileInfos(string szCloudPath, int iIndex, CloudBlobDirectory CloudBlobDirectory, List<FileInfo> cFileInfo)
         {
-            string szPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+            string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
             string[] szGetedPath = szPath.Split(new Char[] { '/' });
 
             // Enumerate the items of the directory.
@@ -2078,8 +2078,8 @@ namespace ZalsaBex.AzureSystem
         /// </summary>
         public bool CheckContainerName(string szContainerName, bool fUsePrevious)
         {
-            bool b1 = false;
-            bool b2 = false;
+            bool fContainerCreated = false;
+            bool fTableCreated = false;
 
             List<System.String> szContainerNames = GetContainers();
             foreach (string szStoredContainerName in szContainerNames)
@@ -2093,13 +2093,13 @@ namespace ZalsaBex.AzureSystem
 
 
             // Create a new blob container.
-            b1 = LibAzure.CreateContainer(m_CloudBlobClient, szContainerName);
+            fContainerCreated = LibAzure.CreateContainer(m_CloudBlobClient, szContainerName);
 
             // Create a new table.
-            b2 = LibAzure.CreateTable(m_CloudTableClient, szContainerName);
+            fTableCreated = LibAzure.CreateTable(m_CloudTableClient, szContainerName);
 
-            if (true == b1 &&
-                true == b2)
+            if (true == fContainerCreated &&
+                true == fTableCreated)
             {
                 // Using Previously
                 if (true == fUsePrevious)
@@ -2126,10 +2126,10 @@ namespace ZalsaBex.AzureSystem
         /// </summary>
         public bool DeleteContainer(string szContainerName)
         {
-            bool f1 = LibAzure.DeleteContainer(m_CloudBlobClient, szContainerName);
-            bool f2 = LibAzure.DeleteTable(m_CloudTableClient, szContainerName);
+            bool fContainerDeleted = LibAzure.DeleteContainer(m_CloudBlobClient, szContainerName);
+            bool fTableDeleted = LibAzure.DeleteTable(m_CloudTableClient, szContainerName);
 
-            if (f1 && f2)
+            if (fContainerDeleted && fTableDeleted)
             {
                 return true;
             }
@@ -2255,7 +2255,7 @@ namespace ZalsaBex.AzureSystem
 
                 // Get path without the last directory symbol
                 TableServiceContext context = tableStorage.GetDataServiceContext();
-                string szPath = LibAzure.DeleteFastLastSlash(szCloudPath);
+                string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
                 string szMD5 = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szPath, StringLookup.LoadString("nŦȴ")).ToLower();
                 var fileinfo = (from f in context.CreateQuery<FileInfo>(m_szRelPath_Root)
                                 where f.PartitionKey == StringLookup.LoadString("WņɎ͇") && f.RowKey == szMD5

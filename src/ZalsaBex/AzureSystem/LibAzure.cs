@@ -112,7 +112,7 @@ namespace ZalsaBex.AzureSystem
                 if (pContainer == null) return false;
                 if (pAddress == "") return false;
 
-                string tAddress = DeleteFastLastSlash(pAddress);
+                string tAddress = DeleteFirstLastSlash(pAddress);
                 CloudBlockBlob tBlob = pContainer.GetBlockBlobReference(tAddress);
                 tBlob.FetchAttributes();
 
@@ -137,7 +137,7 @@ namespace ZalsaBex.AzureSystem
                 if (pContainer == null) return;
                 if (pAddress == "") return;
 
-                string tAddress = DeleteFastLastSlash(pAddress);
+                string tAddress = DeleteFirstLastSlash(pAddress);
                 CloudBlockBlob tBlob = pContainer.GetBlockBlobReference(tAddress);
                 tBlob.DeleteIfExists();
             }
@@ -235,7 +235,7 @@ namespace ZalsaBex.AzureSystem
 
             try
             {
-                string tAddress = DeleteFastLastSlash(pBlobAddress);
+                string tAddress = DeleteFirstLastSlash(pBlobAddress);
                 CloudBlockBlob tBlob = pContainer.GetBlockBlobReference(tAddress);
                 tBlob.DownloadToFile(pLocalFileName);
                 Thread.Sleep(10);
@@ -373,7 +373,7 @@ namespace ZalsaBex.AzureSystem
             return tStr;
         }
 
-        public static string DeleteFastLastSlash(string UriAddress)
+        public static string DeleteFirstLastSlash(string UriAddress)
         {
             string tResult = UriAddress;
             if (tResult.Length > 0 && tResult[0] == '/')
@@ -388,7 +388,7 @@ namespace ZalsaBex.AzureSystem
         public static string GetParentDirectory(string pAddress)
         {
             string tAddress = "";
-            tAddress = DeleteFastLastSlash(pAddress);
+            tAddress = DeleteFirstLastSlash(pAddress);
 
             int tIndex = tAddress.LastIndexOf('/');
             while (tIndex != -1)
