@@ -202,8 +202,7 @@ namespace App.CloudStorage
         {
             if (this.Visible == true)
             {
-                Bitmap icon;
-                icon = new Bitmap(32, 32);
+                Bitmap icon = new Bitmap(32, 32);
                 Graphics g = Graphics.FromImage(icon);
                 g.DrawIcon(SystemIcons.Question, 0, 0);
                 g.Dispose();

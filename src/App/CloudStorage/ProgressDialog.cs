@@ -199,8 +199,7 @@ namespace App.CloudStorage
             {
                 btnStop.Enabled = false;
             }
-            System.DateTime wE = DateTime.Now;
-            TimeSpan timeDiff = wE.Subtract(m_StartTime);
+            TimeSpan timeDiff = DateTime.Now.Subtract(m_StartTime);
             int second = (int)timeDiff.TotalSeconds;
             if (second >= m_MaxWaitingSecond)
             {

@@ -467,8 +467,7 @@ namespace ZalsaBex.AzureSystem
                             iProgress = 0;
                         }
 
-                        DateTime now = DateTime.Now;
-                        TimeSpan elapsedTime = now.Subtract(m_StartTime);
+                        TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                         long seconds = (long)elapsedTime.TotalSeconds;
                         long dl_speed;
                         if (0 != seconds)
@@ -754,8 +753,7 @@ namespace ZalsaBex.AzureSystem
                     else
                         iProgress = 0;
 
-                    DateTime now = DateTime.Now;
-                    TimeSpan elapsedTime = now.Subtract(m_StartTime);
+                    TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                     long seconds = (long)elapsedTime.TotalSeconds;
                     long dl_speed = 0;
                     if (0 != seconds)
@@ -980,7 +978,6 @@ namespace ZalsaBex.AzureSystem
         public bool DownloadFolder(String szCloudPath, String szLocalPath, ref ENUM_OVERWRITEKIND eOverwriteKind, ref List<EventInfo> arrEventLog)
         {
             int iEventID = 2020;
-            string fastCloudPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
             string localFolderPrefix = LibAzure.DeleteFirstLastSlash(szLocalPath) + StringLookup.LoadString("]");
             try
             {
@@ -997,8 +994,7 @@ namespace ZalsaBex.AzureSystem
                 Directory.CreateDirectory(szLocalPath);
 
                 // recursive call
-                List<string> filenames;
-                filenames = GetCloudFileAndDirectory(szCloudPath, true, true);
+                List<string> filenames = GetCloudFileAndDirectory(szCloudPath, true, true);
                 foreach (string filename in filenames)
                 {
                     // The most in right letter is / sub group
@@ -1037,8 +1033,7 @@ namespace ZalsaBex.AzureSystem
                             iProgress = 0;
                         }
 
-                        DateTime now = DateTime.Now;
-                        TimeSpan elapsedTime = now.Subtract(m_StartTime);
+                        TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                         long seconds = (long)elapsedTime.TotalSeconds;
                         long dl_speed;
                         if (0 != seconds)
@@ -1060,8 +1055,7 @@ namespace ZalsaBex.AzureSystem
                     }
 
                     // If exist delete the target path/file
-                    string localPathFile = LibAzure.GetLastToken(filename);
-                    localPathFile = localFolderPrefix + localPathFile;
+                    string localPathFile = localFolderPrefix + LibAzure.GetLastToken(filename);
                     if (true == File.Exists(filename))
                     {
                         File.Delete(filename);
@@ -1201,8 +1195,7 @@ namespace ZalsaBex.AzureSystem
                         iProgress = 0;
                     }
 
-                    DateTime now = DateTime.Now;
-                    TimeSpan elapsedTime = now.Subtract(m_StartTime);
+                    TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                     long seconds = (long)elapsedTime.TotalSeconds;
                     long dl_speed = 0;
                     if (0 != seconds)
@@ -1315,7 +1308,7 @@ namespace ZalsaBex.AzureSystem
                                 select f;
                     foreach (FileInfo file in files)
                     {
-                        if (0 == file.CloudPath.ToString().IndexOf(szTrimmedCloudPath))
+                        if (0 == file.CloudPath.IndexOf(szTrimmedCloudPath))
                         {
                             if (file.CloudPath.Substring(szTrimmedCloudPath.Length, 1) == StringLookup.LoadString("."))
                             {
@@ -1439,7 +1432,7 @@ namespace ZalsaBex.AzureSystem
                 {
                     if (blobItem is CloudBlobDirectory)
                     {
-                        string szCmpDBPath = LibAzure.GetDirectory(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                        string szCmpDBPath = LibAzure.GetDirectory(blobItem.Uri.LocalPath, m_szAzurePath_Root);
 
                         szCmpDBPath = LibAzure.DeleteFirstLastSlash(szCmpDBPath);
 
@@ -1527,7 +1520,7 @@ namespace ZalsaBex.AzureSystem
                 {
                     if (blobItem is CloudBlobDirectory)
                     {
-                        string szCmpDBPath = blobItem.Uri.LocalPath.ToString();
+                        string szCmpDBPath = blobItem.Uri.LocalPath;
                         // Retrieve reference to a previously created container.
 
                         string szDirectoryPath = LibAzure.GetDirectory(szCmpDBPath, m_szAzurePath_Root);
@@ -1589,7 +1582,7 @@ namespace ZalsaBex.AzureSystem
             {
                 if (blobDirItem is CloudBlobDirectory)
                 {
-                    string szCmpDBDirPath = blobDirItem.Uri.LocalPath.ToString();
+                    string szCmpDBDirPath = blobDirItem.Uri.LocalPath;
                     // Retrieve reference to a previously created container.
 
                     string szSubDirectoryPath = LibAzure.GetDirectory(szCmpDBDirPath, m_szAzurePath_Root);
@@ -1783,7 +1776,7 @@ namespace ZalsaBex.AzureSystem
                 // Enumerate the items of the folder.
                 foreach (IListBlobItem blobItem in enumeration)
                 {
-                    string szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                    string szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath, m_szAzurePath_Root);
                     // The blob that marks the folder itself ("docs/") is not one of its items.
                     if (szFileName == "" && blobItem is CloudBlockBlob)
                     {
@@ -1793,12 +1786,12 @@ namespace ZalsaBex.AzureSystem
                     if (szFileName == "")
                     {
                         // Enter into a recursive routine.
-                        iTotalSize = iTotalSize + GetCloudFiles(LibAzure.GetDirectory(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root), ref filenames);
+                        iTotalSize = iTotalSize + GetCloudFiles(LibAzure.GetDirectory(blobItem.Uri.LocalPath, m_szAzurePath_Root), ref filenames);
                     }
                     else
                     {
                         // Check if object is a file in here...
-                        string szAddress = LibAzure.GetBlobAddress(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                        string szAddress = LibAzure.GetBlobAddress(blobItem.Uri.LocalPath, m_szAzurePath_Root);
                         if (-1 < szAddress.IndexOf("~"))
                         {
                             continue;
@@ -1847,7 +1840,7 @@ namespace ZalsaBex.AzureSystem
                 // Enumerate the items of the folder.
                 foreach (IListBlobItem blobItem in enumeration)
                 {
-                    string szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                    string szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath, m_szAzurePath_Root);
                     // The blob that marks the folder itself ("docs/") is not one of its items.
                     if (szFileName == "" && blobItem is CloudBlockBlob)
                     {
@@ -1863,11 +1856,11 @@ namespace ZalsaBex.AzureSystem
 
                         if (true == fFullPath)
                         {
-                            szFileName = LibAzure.GetDirectory(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                            szFileName = LibAzure.GetDirectory(blobItem.Uri.LocalPath, m_szAzurePath_Root);
                         }
                         else
                         {
-                            szFileName = LibAzure.GetLastDirectory(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                            szFileName = LibAzure.GetLastDirectory(blobItem.Uri.LocalPath, m_szAzurePath_Root);
                         }
 
                         if (-1 < szFileName.IndexOf("~"))
@@ -1881,11 +1874,11 @@ namespace ZalsaBex.AzureSystem
                         // File
                         if (true == fFullPath)
                         {
-                            szFileName = LibAzure.GetBlobAddress(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                            szFileName = LibAzure.GetBlobAddress(blobItem.Uri.LocalPath, m_szAzurePath_Root);
                         }
                         else
                         {
-                            szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath.ToString(), m_szAzurePath_Root);
+                            szFileName = LibAzure.GetFileName(blobItem.Uri.LocalPath, m_szAzurePath_Root);
                         }
 
                         if (-1 < szFileName.IndexOf("~"))
@@ -1940,7 +1933,7 @@ namespace ZalsaBex.AzureSystem
                         if (blobItem is CloudBlobDirectory &&
                             0 < szGetedPath.Count())
                         {
-                            string szBlobUri = blobItem.Uri.LocalPath.ToString();
+                            string szBlobUri = blobItem.Uri.LocalPath;
                             string[] szCompareGetedPath = szBlobUri.Split(new Char[] { '/' });
                             if (szGetedPath[0].ToUpper() == szCompareGetedPath[2].ToUpper()) // 0 is empty because of statring with '/'
                             {
@@ -1996,7 +1989,7 @@ namespace ZalsaBex.AzureSystem
                     if (blobDirItem is CloudBlobDirectory &&
                         0 < szGetedPath.Count())
                     {
-                        string szBlobUri = blobDirItem.Uri.LocalPath.ToString();
+                        string szBlobUri = blobDirItem.Uri.LocalPath;
                         string[] szCompareGetedPath = szBlobUri.Split(new Char[] { '/' });
                         if (szGetedPath[iIndex].ToUpper() == szCompareGetedPath[iIndex + 2].ToUpper()) // 0 is empty because of statring with '/'
                         {
@@ -2148,7 +2141,7 @@ namespace ZalsaBex.AzureSystem
 
             if (true == fFormat)
             {
-                Double dbValue = Math.Ceiling((Double)lLength / 1024.0);
+                Double dbValue = Math.Ceiling(lLength / 1024.0);
                 sz = dbValue.ToString(StringLookup.LoadString("&ĨȠ̡б"));
                 if (true == fUnitSize)
                 {

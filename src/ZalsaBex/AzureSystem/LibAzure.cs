@@ -124,7 +124,7 @@ namespace ZalsaBex.AzureSystem
                     return false;
                 else
                 {
-                    kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                    kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                     throw;
                 }
             }
@@ -143,7 +143,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -166,7 +166,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -189,7 +189,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -220,7 +220,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -244,7 +244,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -259,20 +259,18 @@ namespace ZalsaBex.AzureSystem
                     tIndex = UriAddress.IndexOf(AccountName);
                     if (tIndex < 0) return "";
                     tIndex = tIndex + AccountName.Length + 1;
-                    string tStr = UriAddress.Substring(tIndex);
-                    return tStr;
+                    return UriAddress.Substring(tIndex);
                 }
                 else
                 {
                     tIndex = GetSlashAddress(UriAddress);
                     if (tIndex < 0) return "";
-                    string tStr = UriAddress.Substring(tIndex);
-                    return tStr;
+                    return UriAddress.Substring(tIndex);
                 }
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -288,7 +286,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -311,7 +309,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -332,7 +330,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -354,7 +352,7 @@ namespace ZalsaBex.AzureSystem
             }
             catch (Exception error)
             {
-                kvp_SysLog("" + error.Message + "", EventLogEntryType.Error, 0, 0);
+                kvp_SysLog(error.Message, EventLogEntryType.Error, 0, 0);
                 throw;
             }
         }
@@ -368,9 +366,7 @@ namespace ZalsaBex.AzureSystem
             if (tIndex == UriAddress.Length - 1)
                 return "";
 
-            string tStr = UriAddress.Substring(tIndex + 1);
-
-            return tStr;
+            return UriAddress.Substring(tIndex + 1);
         }
 
         public static string DeleteFirstLastSlash(string UriAddress)
@@ -387,11 +383,10 @@ namespace ZalsaBex.AzureSystem
 
         public static string GetParentDirectory(string pAddress)
         {
-            string tAddress = "";
-            tAddress = DeleteFirstLastSlash(pAddress);
+            string tAddress = DeleteFirstLastSlash(pAddress);
 
             int tIndex = tAddress.LastIndexOf('/');
-            while (tIndex != -1)
+            if (tIndex != -1)
             {
                 tAddress = tAddress.Substring(0, tIndex + 1);
                 return tAddress;
