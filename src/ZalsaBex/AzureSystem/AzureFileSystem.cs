@@ -76,7 +76,7 @@ namespace ZalsaBex.AzureSystem
         /// <summary>
         /// Connects to the storage and opens the root container and its table.
         /// </summary>
-        public AzureFileSystem(string szConnectString, string szRootPath, long lTotalsize)
+        public AzureFileSystem(string szConnectString, string szRootPath, long lMaxFileSize)
         {
             try
             {
@@ -87,7 +87,7 @@ namespace ZalsaBex.AzureSystem
                 m_szAzurePath_Root = szRootPath;
 
                 // Size limitation
-                m_lFileSizeLimitation = lTotalsize;
+                m_lFileSizeLimitation = lMaxFileSize;
 
                 // Parse a storage account connection string.
                 m_StorageAccount = CloudStorageAccount.Parse(szConnectString);
@@ -469,17 +469,17 @@ namespace ZalsaBex.AzureSystem
 
                         TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                         long seconds = (long)elapsedTime.TotalSeconds;
-                        long dl_speed;
+                        long bytesPerSecond;
                         if (0 != seconds)
                         {
-                            dl_speed = m_lSumFileSize / seconds;
+                            bytesPerSecond = m_lSumFileSize / seconds;
                         }
                         else
                         {
-                            dl_speed = 0;
+                            bytesPerSecond = 0;
                         }
 
-                        double kbps = dl_speed;
+                        double kbps = bytesPerSecond;
                         m_BackgroundWorker.ReportProgress(iProgress, string.Format(StringLookup.LoadString("String_Status_Upload"), (m_iFileCount - m_iSumFileCount).ToString(), ((m_lTotalFileSize - m_lSumFileSize) / 1024).ToString(StringLookup.LoadString("&ĨȠ̡б")), (kbps / 1024).ToString("#,##0.00")));
                     }
 
@@ -755,16 +755,16 @@ namespace ZalsaBex.AzureSystem
 
                     TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                     long seconds = (long)elapsedTime.TotalSeconds;
-                    long dl_speed = 0;
+                    long bytesPerSecond = 0;
                     if (0 != seconds)
                     {
-                        dl_speed = m_lSumFileSize / seconds;
+                        bytesPerSecond = m_lSumFileSize / seconds;
                     }
                     else
                     {
-                        dl_speed = 0;
+                        bytesPerSecond = 0;
                     }
-                    double kbps = dl_speed;
+                    double kbps = bytesPerSecond;
                     kbps /= 1024;
                     m_BackgroundWorker.ReportProgress(iProgress,
                                     string.Format(StringLookup.LoadString("String_Status_Upload"),
@@ -1035,17 +1035,17 @@ namespace ZalsaBex.AzureSystem
 
                         TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                         long seconds = (long)elapsedTime.TotalSeconds;
-                        long dl_speed;
+                        long bytesPerSecond;
                         if (0 != seconds)
                         {
-                            dl_speed = m_lSumFileSize / seconds;
+                            bytesPerSecond = m_lSumFileSize / seconds;
                         }
                         else
                         {
-                            dl_speed = 0;
+                            bytesPerSecond = 0;
                         }
 
-                        double kbps = dl_speed;
+                        double kbps = bytesPerSecond;
                         m_BackgroundWorker.ReportProgress(iProgress,
                                         string.Format(StringLookup.LoadString("String_Status_Download"),
                                         (m_iFileCount - m_iSumFileCount).ToString(),
@@ -1197,16 +1197,16 @@ namespace ZalsaBex.AzureSystem
 
                     TimeSpan elapsedTime = DateTime.Now.Subtract(m_StartTime);
                     long seconds = (long)elapsedTime.TotalSeconds;
-                    long dl_speed = 0;
+                    long bytesPerSecond = 0;
                     if (0 != seconds)
                     {
-                        dl_speed = m_lSumFileSize / seconds;
+                        bytesPerSecond = m_lSumFileSize / seconds;
                     }
                     else
                     {
-                        dl_speed = 0;
+                        bytesPerSecond = 0;
                     }
-                    double kbps = dl_speed;
+                    double kbps = bytesPerSecond;
                     kbps /= 1024;
                     m_BackgroundWorker.ReportProgress(iProgress,
                                     string.Format(StringLookup.LoadString("String_Status_Download"),
@@ -1657,10 +1657,10 @@ namespace ZalsaBex.AzureSystem
                 string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
 
                 // Get a hash string of a specified path for search a specified file.
-                string szMD5 = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szPath, StringLookup.LoadString("nŦȴ")).ToLower();
+                string szRowKey = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szPath, StringLookup.LoadString("nŦȴ")).ToLower();
 
                 var fileInfo = (from f in m_CloudDataServiceContext.CreateQuery<FileInfo>(m_szRelPath_Root)
-                                where f.PartitionKey == StringLookup.LoadString("WņɎ͇") && f.RowKey == szMD5
+                                where f.PartitionKey == StringLookup.LoadString("WņɎ͇") && f.RowKey == szRowKey
                                 select f).First();
 
                 if (null == fileInfo)
@@ -2249,9 +2249,9 @@ namespace ZalsaBex.AzureSystem
                 // Get path without the last directory symbol
                 TableServiceContext context = tableStorage.GetDataServiceContext();
                 string szPath = LibAzure.DeleteFirstLastSlash(szCloudPath);
-                string szMD5 = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szPath, StringLookup.LoadString("nŦȴ")).ToLower();
+                string szRowKey = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szPath, StringLookup.LoadString("nŦȴ")).ToLower();
                 var fileinfo = (from f in context.CreateQuery<FileInfo>(m_szRelPath_Root)
-                                where f.PartitionKey == StringLookup.LoadString("WņɎ͇") && f.RowKey == szMD5
+                                where f.PartitionKey == StringLookup.LoadString("WņɎ͇") && f.RowKey == szRowKey
                                 select f).First();
                 if (null != fileinfo)
                 {
@@ -2280,9 +2280,9 @@ namespace ZalsaBex.AzureSystem
                 // Retrive a data
                 TableServiceContext context = tableStorage.GetDataServiceContext();
 
-                string szMD5 = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szCloudPath, StringLookup.LoadString("nŦȴ")).ToLower();
+                string szRowKey = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(szCloudPath, StringLookup.LoadString("nŦȴ")).ToLower();
                 var fileInfo = (from f in context.CreateQuery<FileInfo>(m_szRelPath_Root)
-                                where f.PartitionKey == StringLookup.LoadString("WņɎ͇") && f.RowKey == szMD5
+                                where f.PartitionKey == StringLookup.LoadString("WņɎ͇") && f.RowKey == szRowKey
                                 select f).First();
                 if (null != fileInfo)
                     return true; // already exist
