@@ -114,10 +114,10 @@ namespace App.CloudStorage
         /// <summary>
         /// Trả về lỗi nếu có
         /// </summary>
-        private System.Exception vError;
+        private System.Exception m_Error;
         public System.Exception Error
         {
-            get { return vError; }
+            get { return m_Error; }
         }
         /// <summary>
         /// Thread đang chạy
@@ -226,7 +226,7 @@ namespace App.CloudStorage
             if (e.Error != null)
             {
                 MessageBox.Show(this, "Lỗi " + e.Error.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                vError = e.Error;
+                m_Error = e.Error;
                 this.DialogResult = DialogResult.Abort;
             }
             else if (e.Cancelled == true)

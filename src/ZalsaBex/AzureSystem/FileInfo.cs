@@ -18,8 +18,7 @@ namespace ZalsaBex.AzureSystem
         public FileInfo(string cloudPath)
         {
             this.PartitionKey = SELF;
-            string rk = FormsAuthentication.HashPasswordForStoringInConfigFile(cloudPath, "sha1");
-            this.RowKey = rk.ToLower();
+            this.RowKey = FormsAuthentication.HashPasswordForStoringInConfigFile(cloudPath, "sha1").ToLower();
             this.FilePath = "";
             this.CloudPath = cloudPath;
 
@@ -34,8 +33,7 @@ namespace ZalsaBex.AzureSystem
             if (System.IO.File.Exists(filePath))
             {
                 this.PartitionKey = SELF;
-                string rk = FormsAuthentication.HashPasswordForStoringInConfigFile(cloudPath, "sha1");
-                this.RowKey = rk.ToLower();
+                this.RowKey = FormsAuthentication.HashPasswordForStoringInConfigFile(cloudPath, "sha1").ToLower();
 
                 this.FilePath = filePath;
                 this.CloudPath = cloudPath;
@@ -76,16 +74,16 @@ namespace ZalsaBex.AzureSystem
             set 
             {
                 cloudPath_ = value;
-                string[] atmp = cloudPath_.Split('/');
+                string[] segments = cloudPath_.Split('/');
 
                 if (cloudPath_.Substring(cloudPath_.Length - 1) != "/")
                 {
-                    this.name_ = atmp[atmp.Count() - 1];
+                    this.name_ = segments[segments.Count() - 1];
                     isDir_ = false;
                 }
                 else
                 {
-                    name_ = atmp[atmp.Count() - 2];
+                    name_ = segments[segments.Count() - 2];
                     isDir_ = true;
                 }
             }
