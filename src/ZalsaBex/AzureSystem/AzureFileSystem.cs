@@ -2207,7 +2207,7 @@ namespace ZalsaBex.AzureSystem
             return ret;
         }
 
-        #region Patial Functions
+        #region Partial Functions
 
         /// <summary>
         /// Add file info using FileInfo instance to a server.
