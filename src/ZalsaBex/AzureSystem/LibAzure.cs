@@ -388,8 +388,7 @@ namespace ZalsaBex.AzureSystem
             int tIndex = tAddress.LastIndexOf('/');
             if (tIndex != -1)
             {
-                tAddress = tAddress.Substring(0, tIndex + 1);
-                return tAddress;
+                return tAddress.Substring(0, tIndex + 1);
             }
 
             return "";
